@@ -1,5 +1,4 @@
 using System;
-using Cymeto.Collections;
 using System.Runtime.Serialization;
 
 namespace Cymeto.KnowledgeBlocks

@@ -4,7 +4,6 @@ namespace Cymeto.KnowledgeBlocks
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
-using CymetoControls;
 
     /// <summary>
     /// Encapsulates functionality to support a generalized properties control.

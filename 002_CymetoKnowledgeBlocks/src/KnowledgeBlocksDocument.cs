@@ -3,7 +3,6 @@ using System.Drawing.Printing;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using System.IO;
-using ExpExecution;
 
 
 namespace Cymeto.KnowledgeBlocks

@@ -1,4 +1,3 @@
-using ControlTreeView;
 
 namespace Cymeto.KnowledgeBlocks
 {
@@ -315,7 +314,7 @@ namespace Cymeto.KnowledgeBlocks
             this.knowledgeControlPanel.Name = "knowledgeControlPanel";
             this.knowledgeControlPanel.RepaintWait = false;
             this.knowledgeControlPanel.ScaleFactor = 1F;
-            this.knowledgeControlPanel.SelectionType = ControlTreeView.SelectionType.Enclose;
+            this.knowledgeControlPanel.SelectionType = SelectionType.Enclose;
             this.knowledgeControlPanel.ShowGrid = true;
             this.knowledgeControlPanel.Size = new System.Drawing.Size(551, 716);
             this.knowledgeControlPanel.Snap = true;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Specialized;
 using System.Windows.Forms;
-using ControlTreeView;
 using Cymeto.KnowledgeBlocks.Properties;
 
 namespace Cymeto.KnowledgeBlocks
@@ -308,7 +307,7 @@ namespace Cymeto.KnowledgeBlocks
                 return;
             }
 
-            if (libraryControl.LibraryTree.SelectedNode.Tag.GetType() == typeof(Dal.DBTable))
+            if (libraryControl.LibraryTree.SelectedNode.Tag.GetType() == typeof(DBTable))
             {
                 deleteDataSource.Enabled = true;
             }
@@ -476,7 +475,7 @@ namespace Cymeto.KnowledgeBlocks
 
         private void deleteDataSource_Click(object sender, EventArgs e)
         {
-            doc.Library.Tables.Remove((Dal.DBTable)libraryControl.LibraryTree.SelectedNode.Tag);
+            doc.Library.Tables.Remove((DBTable)libraryControl.LibraryTree.SelectedNode.Tag);
             deleteDataSource.Enabled = false;
         }
 
@@ -492,7 +491,7 @@ namespace Cymeto.KnowledgeBlocks
 
         private void LibraryTree_AfterSelect(object sender, EventArgs e)
         {
-            if (libraryControl.LibraryTree.SelectedNode.Tag.GetType() == typeof(Dal.DBTable))
+            if (libraryControl.LibraryTree.SelectedNode.Tag.GetType() == typeof(DBTable))
             {
                 deleteDataSource.Enabled = true;
             }
