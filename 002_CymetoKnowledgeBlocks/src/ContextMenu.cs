@@ -651,7 +651,7 @@ namespace Cymeto.KnowledgeBlocks
             LayoutControls();
 
             IDataObject data = Clipboard.GetDataObject();
-            if (data.GetDataPresent(typeof(CymetoControlCollection)))
+            if (data != null && data.GetDataPresent(typeof(CymetoControlCollection)))
             {
                 _1_C_Paste.Enabled = true;
             }
@@ -838,7 +838,7 @@ namespace Cymeto.KnowledgeBlocks
         {
             for (int i = _parentPanel.SelectedCymetoControls.Count - 1; i >= 0; i--)
             {
-                _parentPanel.SelectedCymetoControls[i].MoveForward();
+                ((KnowledgeControl)_parentPanel.SelectedCymetoControls[i]).MoveForward();
             }
         }
 
@@ -846,7 +846,7 @@ namespace Cymeto.KnowledgeBlocks
         {
             for (int i = 0; i < _parentPanel.SelectedCymetoControls.Count; i++)
             {
-                _parentPanel.SelectedCymetoControls[i].MoveBack();
+                ((KnowledgeControl)_parentPanel.SelectedCymetoControls[i]).MoveBack();
             }
         }
 
@@ -854,7 +854,7 @@ namespace Cymeto.KnowledgeBlocks
         {
             for (int i = 0; i < _parentPanel.SelectedCymetoControls.Count; i++)
             {
-                _parentPanel.SelectedCymetoControls[i].BringToFront();
+                ((KnowledgeControl)_parentPanel.SelectedCymetoControls[i]).BringToFront();
             }
         }
 
@@ -862,7 +862,7 @@ namespace Cymeto.KnowledgeBlocks
         {
             for (int i = _parentPanel.SelectedCymetoControls.Count - 1; i >= 0; i--)
             {
-                _parentPanel.SelectedCymetoControls[i].SendToBack();
+                ((KnowledgeControl)_parentPanel.SelectedCymetoControls[i]).SendToBack();
             }
         }
 
@@ -955,7 +955,7 @@ namespace Cymeto.KnowledgeBlocks
             {
                 DBFilter filter = ((FilterControl)_parentPanel.SelectedCymetoControls[i]).Filter;
 
-                if (filter.CompareType == FilterCompareTypeEnum.Variable)
+                if (filter.CompareType == FilterCompareTypeEnum.Value)
                 {
                     if (!setCompareValue)
                     {
@@ -995,7 +995,7 @@ namespace Cymeto.KnowledgeBlocks
             {
                 DBFilter filter = ((FilterControl)_parentPanel.SelectedCymetoControls[i]).Filter;
 
-                if (filter.CompareType == FilterCompareTypeEnum.Variable && filter.Column.ColumnType == ValueTypeEnum.Date)
+                if (filter.CompareType == FilterCompareTypeEnum.Value && filter.Column.ColumnType == ValueTypeEnum.Date)
                 {
                     if (!setDateProperties)
                     {
@@ -1102,7 +1102,7 @@ namespace Cymeto.KnowledgeBlocks
                             _3_FilterPicker.PlusMinusYearSet = false;
                         }
 
-                        if (filter.CompareType == FilterCompareTypeEnum.Variable && filter.CalculatedDate)
+                        if (filter.CompareType == FilterCompareTypeEnum.Value && filter.CalculatedDate)
                         {
                             filter.CompareValue = filter.CalculateVariableDate();
                         }

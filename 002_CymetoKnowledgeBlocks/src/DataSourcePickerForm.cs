@@ -18,7 +18,7 @@ namespace Cymeto.KnowledgeBlocks
 
         private void DataSourcePicker_FormClosing(object sender, FormClosingEventArgs e)
         {
-            e.Cancel = true;
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             this.Hide();
         }
 

@@ -114,7 +114,8 @@ namespace Cymeto.KnowledgeBlocks
 	public enum JoinTypeEnum 
 	{
 		And,
-		Or
+		Or,
+		LeftJoin
 	}
 
 	#endregion // JoinType Enums

@@ -184,6 +184,7 @@ namespace Cymeto.KnowledgeBlocks
         private bool _isResizingText;
         private TextBodyPartsEnum _textResizePart;
         private BodyPartsEnum _dragPart;
+        private ContextMenu _contextMenu;
         protected override void OnMouseDown(MouseEventArgs e)
         {
             KnowledgeControl cCurrentBlock;
@@ -457,6 +458,12 @@ namespace Cymeto.KnowledgeBlocks
 
             PointF cClickedPoint = MouseLocation;
             KnowledgeControl cCurrentBlock = (KnowledgeControl)IsBlockClicked(cClickedPoint, true);
+            if (e.Button == MouseButtons.Right && cCurrentBlock != null && SelectedCymetoControls.Contains(cCurrentBlock))
+            {
+                if (_contextMenu == null) { _contextMenu = new ContextMenu(this); _contextMenu.StartPosition = FormStartPosition.Manual; }
+                if (!_contextMenu.Moved) _contextMenu.Location = MousePosition;
+                _contextMenu.Show();
+            }
             if (SelectedCymetoControls.Count > 0)
             {
                 if (_isDraggingPoint && _dragPart == BodyPartsEnum.BodyEnd)

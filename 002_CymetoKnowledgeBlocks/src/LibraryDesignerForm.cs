@@ -271,7 +271,7 @@ namespace Cymeto.KnowledgeBlocks
 
 		private void LibraryDesignerForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
-			e.Cancel = true;
+			e.Cancel = e.CloseReason == CloseReason.UserClosing;
 			this.Hide();
 		}
 

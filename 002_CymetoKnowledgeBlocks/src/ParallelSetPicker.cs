@@ -153,7 +153,7 @@ namespace Cymeto.KnowledgeBlocks
                         tables[i].Columns[j].ColumnType == ValueTypeEnum.Integer ||
                         tables[i].Columns[j].ColumnType == ValueTypeEnum.Boolean || 
                         tables[i].Columns[j].ColumnType == ValueTypeEnum.Date || 
-                        tables[i].Columns[j].ColumnType == ValueTypeEnum.DateTime)
+                        tables[i].Columns[j].ColumnType == ValueTypeEnum.Date)
                     {
                         ToolStripMenuItem MI = new ToolStripMenuItem();
                         MI.Text = tables[i].Columns[j].ColumnCaption;
