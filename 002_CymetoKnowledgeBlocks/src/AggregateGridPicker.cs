@@ -380,6 +380,8 @@ namespace Cymeto.KnowledgeBlocks
             {
                 components.Dispose();
             }
+            // Mono's DataGridView removes its rows when it is disposed: that is no user's edit.
+            _populatingControls = true;
             base.Dispose(disposing);
         }
 

@@ -1190,7 +1190,7 @@ namespace Cymeto.KnowledgeBlocks
 		{
 			try
 			{
-				if (_populatingControls == false && cbIndexedValues.SelectedIndex == -1 && _selectedFilter.CompareValue != (object)cbIndexedValues.Text)
+				if (_populatingControls == false && _selectedFilter != null && cbIndexedValues.SelectedIndex == -1 && _selectedFilter.CompareValue != (object)cbIndexedValues.Text)
 				{
 					_selectedFilter.CompareValue = cbIndexedValues.Text;
 					_compareValueSet = true;
@@ -1376,7 +1376,7 @@ namespace Cymeto.KnowledgeBlocks
 
 		private void ValueValidating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			e.Cancel = !tbCompareValueChanged(sender);
+			e.Cancel = _selectedFilter != null && !tbCompareValueChanged(sender);
 		}
 
 		private Boolean tbCompareValueChanged(object sender)
