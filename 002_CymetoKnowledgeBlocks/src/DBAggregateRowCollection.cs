@@ -9,7 +9,7 @@ namespace Cymeto.KnowledgeBlocks
 	[Serializable]
 	public class DBAggregateRowCollection : System.Collections.CollectionBase
 	{
-		[field:NonSerialized]
+		// Saved with the document: DBAggregateSummary subscribes only in its constructor.
 		public event EventHandler DBAggregateRowAdded;
 
 		public DBAggregateItem this[int index]

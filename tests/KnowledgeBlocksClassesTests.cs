@@ -1,0 +1,207 @@
+using System;
+using System.Collections;
+using System.Data.SqlClient;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Cymeto.KnowledgeBlocks;
+using Xunit;
+
+namespace Cymeto.Tests
+{
+	/// <summary>
+	/// The route, where and aggregate-row collections, through the library and the blocks that use them.
+	/// </summary>
+	public class KnowledgeBlocksClassesTests
+	{
+		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+		static readonly DAL Dal = new DALMSSqlDB(SQLConnectionTypeEnum.SQLServer, "host", "db", true, "", "", false);
+
+		static object New(string type, params object[] args)
+		{
+			return Activator.CreateInstance(typeof(DBLibrary).Assembly.GetType("Cymeto.KnowledgeBlocks." + type), Any, null, args, null);
+		}
+
+		static object Call(object o, string method, params object[] args)
+		{
+			return o.GetType().GetMethod(method, Any).Invoke(o, args);
+		}
+
+		static object Get(object o, string property)
+		{
+			return o.GetType().GetProperty(property, Any).GetValue(o);
+		}
+
+		static DBColumn Column(DBTable table, string name, ValueTypeEnum type)
+		{
+			DBColumn column = (DBColumn)New("DBColumn");
+			column.ColumnName = name;
+			column.ColumnType = type;
+			table.Columns.Add(column);
+			return column;
+		}
+
+		/// <summary>A library table with an integer Id, as a data source lists it.</summary>
+		static DBTable Table(DBLibrary library, string name)
+		{
+			DBTable table = new DBTable(Dal, "", name, name, "TABLE", 0, 0);
+			Column(table, "Id", ValueTypeEnum.Integer);
+			library.AddTable(table);
+			return table;
+		}
+
+		/// <summary>A relation as the relation editor stores it.</summary>
+		static void Relate(DBTable parent, DBTable child, TableRelationTypeEnum type)
+		{
+			DBRelation relation = new DBRelation { RelationName = parent.TableName + child.TableName, TableRelationType = type };
+			relation.ParentColumns.Add(parent.Columns[0]);
+			relation.ChildColumns.Add(child.Columns[0]);
+			parent.ChildRelations.Add(relation);
+			child.ParentRelations.Add(relation);
+		}
+
+		static string Route(DBLibrary library, params DBTable[] tables)
+		{
+			DBTableCollection from = new DBTableCollection();
+			foreach (DBTable table in tables)
+				from.Add(table);
+			return string.Join(",", library.BestRoute(from).Cast<DBRelation>().Select(r => r.RelationName).OrderBy(n => n));
+		}
+
+		[Fact]
+		public void BestRouteIsTheShortestThenTheOneWithFewestOuterJoins()
+		{
+			DBLibrary library = new DBLibrary();
+			DBTable a = Table(library, "A"), b = Table(library, "B"), c = Table(library, "C");
+			Relate(a, b, TableRelationTypeEnum.Equal);
+			Relate(a, c, TableRelationTypeEnum.Equal);
+			Relate(c, b, TableRelationTypeEnum.Equal);
+			DBTable d = Table(library, "D"), e = Table(library, "E"), f = Table(library, "F"), g = Table(library, "G");
+			Relate(d, g, TableRelationTypeEnum.Left);
+			Relate(g, e, TableRelationTypeEnum.Equal);
+			Relate(d, f, TableRelationTypeEnum.Equal);
+			Relate(f, e, TableRelationTypeEnum.Equal);
+
+			Assert.Equal("AB", Route(library, a, b));
+			Assert.Equal("DF,FE", Route(library, d, e));
+		}
+
+		static KnowledgeControl Block(KnowledgeBlocksDocument doc, KnowledgeControl next, string type, float x, float y, params object[] args)
+		{
+			KnowledgeControl block = (KnowledgeControl)New(type, new object[] { new PointF(x, y) }.Concat(args).ToArray());
+			doc.KnowledgeControls.Add(block);
+			if (next != null)
+				typeof(KnowledgeControl).GetProperty("NextBlock", Any).SetValue(block, next);
+			return block;
+		}
+
+		static void Filter(KnowledgeBlocksDocument doc, KnowledgeControl next, float x, DBColumn column, OperationTypeEnum op, object value)
+		{
+			DBFilter filter = (DBFilter)Get(Block(doc, next, "FilterControl", x, 100), "Filter");
+			filter.Column = column;
+			filter.OP = op;
+			filter.CompareValue = value;
+		}
+
+		/// <summary>
+		/// The diagram (Name contains Ann OR Amount > 100) AND Id is not null, into an aggregate summary,
+		/// on Customers and Orders.
+		/// </summary>
+		static KnowledgeControl Diagram(KnowledgeBlocksDocument doc)
+		{
+			DBTable customers = Table(doc.Library, "Customers"), orders = Table(doc.Library, "Orders");
+			Relate(customers, orders, TableRelationTypeEnum.Equal);
+			DBColumn name = Column(customers, "Name", ValueTypeEnum.Text);
+			Column(orders, "Amount", ValueTypeEnum.Decimal);
+			KnowledgeControl summary = Block(doc, null, "AggregateSummaryControl", 300, 700);
+			KnowledgeControl and = Block(doc, summary, "JoinControl", 300, 500, JoinTypeEnum.And);
+			KnowledgeControl or = Block(doc, and, "JoinControl", 200, 300, JoinTypeEnum.Or);
+			Filter(doc, or, 100, name, OperationTypeEnum.Contains, "Ann");
+			Filter(doc, or, 300, orders.Columns[1], OperationTypeEnum.Greater, 100);
+			Filter(doc, and, 500, customers.Columns[0], OperationTypeEnum.IsNotNull, null);
+			return summary;
+		}
+
+		/// <summary>The summary block's WHERE as DAL.GetWhere writes it, and the parameters the DAL binds.</summary>
+		static string Where(KnowledgeControl summary)
+		{
+			object where = Call(summary, "GetWhere");
+			string sql = (string)Call(Dal, "GetWhere", where, new ArrayList());
+			SqlCommand command = new SqlCommand();
+			Call(Dal, "AddParameters", command, where);
+			return sql + "|" + string.Join(";", command.Parameters.Cast<SqlParameter>().Select(p => p.ParameterName + "=" + p.Value));
+		}
+
+		static DBAggregateRowCollection Rows(KnowledgeControl summary)
+		{
+			return ((DBAggregateSummary)Get(summary, "Aggregate")).Aggregates;
+		}
+
+		[Fact]
+		public void NestedAndOrWheresBecomeParenthesisedSqlWithNumberedParameters()
+		{
+			using (MainForm form = new MainForm())
+			{
+				Assert.Equal("((([Customers].[Name]  Like @P1   )  OR ([Orders].[Amount]  > @P2   )  ) AND ([Customers].[Id]  IS NOT Null )  )|@P1=%Ann%;@P2=100",
+					Where(Diagram(ProgramStartTests.Document(form))));
+			}
+		}
+
+		/// <summary>Clicks an aggregate of a column in the picker's add menu, as the user does.</summary>
+		static void AddAggregate(AggregatePicker picker, string table, string column, AggregationTypeEnum function)
+		{
+			ContextMenuStrip menu = (ContextMenuStrip)typeof(AggregatePicker).GetField("addAggregate", Any).GetValue(picker);
+			ToolStripMenuItem tableItem = menu.Items.OfType<ToolStripMenuItem>().First(i => i.Text == table);
+			ToolStripMenuItem columnItem = tableItem.DropDownItems.OfType<ToolStripMenuItem>().First(i => i.Text == column);
+			columnItem.DropDownItems.OfType<ToolStripMenuItem>().First(i => (AggregationTypeEnum)i.Tag == function).PerformClick();
+		}
+
+		[Fact]
+		public void AnAggregatePickedTwiceIsOneRow()
+		{
+			using (MainForm form = new MainForm())
+			using (AggregatePicker picker = new AggregatePicker())
+			{
+				KnowledgeBlocksDocument doc = ProgramStartTests.Document(form);
+				KnowledgeControl summary = Diagram(doc);
+				doc.KnowledgePanel.SetSelectedBlocks(new CymetoControlCollection { summary });
+				picker.SelectedCymetoControls = doc.KnowledgePanel.SelectedCymetoControls;
+				picker.SelectedAggregate = (DBAggregateSummary)Get(summary, "Aggregate");
+				AddAggregate(picker, "Orders", "Amount", AggregationTypeEnum.Sum);
+				AddAggregate(picker, "Orders", "Amount", AggregationTypeEnum.Sum);
+				AddAggregate(picker, "Orders", "Amount", AggregationTypeEnum.Count);
+
+				Assert.Equal(new[] { "Sum_Orders_Amount", "Count_Orders_Amount" }, Rows(summary).Cast<DBAggregateItem>().Select(i => i.AggregateTag));
+			}
+		}
+
+		[Fact]
+		public void ReopenedDocumentHasTheSameWheresAndAggregateRows()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "collections-test.kbd");
+			string where;
+			using (MainForm form = new MainForm())
+			{
+				KnowledgeBlocksDocument doc = ProgramStartTests.Document(form);
+				KnowledgeControl summary = Diagram(doc);
+				DBColumn amount = doc.Library.Tables[1].Columns[1];
+				Rows(summary).Add(new DBAggregateSummaryItem { Column = amount, AggregateFunction = AggregationTypeEnum.Sum });
+				where = Where(summary);
+				doc.SaveKnowledgeControlDocument(file);
+			}
+			using (MainForm form = new MainForm(file))
+			{
+				KnowledgeBlocksDocument doc = ProgramStartTests.Document(form);
+				KnowledgeControl summary = doc.KnowledgeControls.Cast<KnowledgeControl>().Single(c => c.GetType().Name == "AggregateSummaryControl");
+				Assert.Equal(where, Where(summary));
+				Assert.Equal("Sum_Orders_Amount", Rows(summary)[0].AggregateTag);
+				// A row added to the reopened block still marks the document changed.
+				Rows(summary).Add(new DBAggregateSummaryItem { Column = doc.Library.Tables[1].Columns[1], AggregateFunction = AggregationTypeEnum.Count });
+				Assert.False(doc.ChangesSaved);
+			}
+			File.Delete(file);
+		}
+	}
+}
