@@ -76,7 +76,7 @@ namespace Cymeto.KnowledgeBlocks
             this.tcFixedVariable.Location = new System.Drawing.Point(0, 0);
             this.tcFixedVariable.Name = "tcFixedVariable";
             this.tcFixedVariable.SelectedIndex = 0;
-            this.tcFixedVariable.Size = new System.Drawing.Size(200, 214);
+            this.tcFixedVariable.Size = new System.Drawing.Size(200, 196);
             this.tcFixedVariable.TabIndex = 0;
             // 
             // tpFixed
@@ -84,7 +84,7 @@ namespace Cymeto.KnowledgeBlocks
             this.tpFixed.Controls.Add(this.mcFixedDate);
             this.tpFixed.Location = new System.Drawing.Point(4, 22);
             this.tpFixed.Name = "tpFixed";
-            this.tpFixed.Size = new System.Drawing.Size(192, 188);
+            this.tpFixed.Size = new System.Drawing.Size(192, 170);
             this.tpFixed.TabIndex = 0;
             this.tpFixed.Text = "Fixed";
             // 
@@ -112,7 +112,7 @@ namespace Cymeto.KnowledgeBlocks
             this.tpVariable.Controls.Add(this.nYear);
             this.tpVariable.Location = new System.Drawing.Point(4, 22);
             this.tpVariable.Name = "tpVariable";
-            this.tpVariable.Size = new System.Drawing.Size(192, 188);
+            this.tpVariable.Size = new System.Drawing.Size(192, 170);
             this.tpVariable.TabIndex = 1;
             this.tpVariable.Text = "Variable";
             // 
@@ -220,7 +220,7 @@ namespace Cymeto.KnowledgeBlocks
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.WhiteSmoke;
-            this.ClientSize = new System.Drawing.Size(200, 214);
+            this.ClientSize = new System.Drawing.Size(200, 196);
             this.Controls.Add(this.tcFixedVariable);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "DatePickerMenu";

@@ -1364,7 +1364,7 @@ namespace Cymeto.KnowledgeBlocks
 				_multiplePlusMinusQuarterSelected == false &&
 				_multiplePlusMinusYearSelected == false)
 			{
-				_selectedFilter.CalculateVariableDate();
+				_selectedFilter.CompareValue = _selectedFilter.CalculateVariableDate();
 				tbStringValue.Text = _selectedFilter.CompareValue.ToString();
 				if (_selectedFilter.Column.UseListOfValues)
 				{
