@@ -151,9 +151,18 @@ namespace Cymeto.Windows.Controls
 		/// </summary>
 		internal void UpdateTree()
 		{
+			PerformLayout();
+			Invalidate();
+		}
+		/// <summary>
+		/// The nodes are placed in every layout pass, after the base layout, which under Mono can put
+		/// a newly added panel back at its first location.
+		/// </summary>
+		protected override void OnLayout(LayoutEventArgs levent)
+		{
+			base.OnLayout(levent);
 			int y = Padding.Top;
 			LayoutNodes(nodes, 0, true, ref y);
-			Invalidate();
 		}
 		private void LayoutNodes(ControlTreeNodeCollection nodes, int level, bool visible, ref int y)
 		{
