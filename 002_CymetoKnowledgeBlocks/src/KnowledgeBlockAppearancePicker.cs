@@ -870,7 +870,7 @@ namespace Cymeto.KnowledgeBlocks
 			pen.DashPattern = new float[2] {3.0f, 3.0f};
 			pe.Graphics.DrawRectangle(pen, Width - _padding - _textWidth + _borderWidth + 30, _padding + _offsetTextY + _borderWidth + 30, _textWidth - 60 - _borderWidth*2, _textHeight - 60 - _borderWidth*2);
 			pen.Dispose();
-			StringFormat sf = StringFormat.GenericTypographic;
+			StringFormat sf = new StringFormat(StringFormat.GenericTypographic);
 			sf.Alignment = StringAlignment.Center;
 			sf.LineAlignment = StringAlignment.Center;
 			RectangleF paddingRect = new RectangleF(Width - _padding - _textWidth + _borderWidth + 30, _padding + _offsetTextY + _borderWidth + 30, _textWidth - 60 - _borderWidth*2, _textHeight - 60 - _borderWidth*2);

@@ -592,7 +592,7 @@ namespace Cymeto.KnowledgeBlocks
         internal virtual void DrawText(Graphics g)
         {
             // set the text style
-            StringFormat strFormat = StringFormat.GenericTypographic;
+            StringFormat strFormat = new StringFormat(StringFormat.GenericTypographic);
             strFormat.FormatFlags = StringFormatFlags.NoClip;
             strFormat.Alignment = _textAlignment;
             strFormat.LineAlignment = _textLineAlignment;
