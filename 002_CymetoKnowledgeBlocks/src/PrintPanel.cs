@@ -113,6 +113,8 @@ namespace Cymeto.KnowledgeBlocks
 
         public void Print()
         {
+            // Mono's preview dialog keeps its preview controller on the shared document.
+            PrintDocument.PrintController = new StandardPrintController();
             PrintDocument.Print();
         }
 
