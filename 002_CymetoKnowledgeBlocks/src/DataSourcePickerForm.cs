@@ -18,7 +18,7 @@ namespace Cymeto.KnowledgeBlocks
 
         private void DataSourcePicker_FormClosing(object sender, FormClosingEventArgs e)
         {
-            e.Cancel = e.CloseReason == CloseReason.UserClosing;
+            e.Cancel = true;
             this.Hide();
         }
 

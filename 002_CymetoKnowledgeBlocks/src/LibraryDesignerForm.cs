@@ -271,7 +271,7 @@ namespace Cymeto.KnowledgeBlocks
 
 		private void LibraryDesignerForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
-			e.Cancel = e.CloseReason == CloseReason.UserClosing;
+			e.Cancel = true;
 			this.Hide();
 		}
 
