@@ -51,7 +51,7 @@ namespace Cymeto.KnowledgeBlocks
 
         private void AboutKB_FormClosing(object sender, FormClosingEventArgs e)
         {
-            e.Cancel = e.CloseReason == CloseReason.UserClosing;
+            e.Cancel = true;
             Hide();
         }
     }

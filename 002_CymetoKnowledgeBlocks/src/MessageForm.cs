@@ -29,7 +29,7 @@ namespace Cymeto.KnowledgeBlocks
 
         private void MessageForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            e.Cancel = e.CloseReason == CloseReason.UserClosing;
+            e.Cancel = true;
             Hide();
         }
     }
