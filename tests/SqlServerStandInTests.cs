@@ -95,6 +95,20 @@ namespace Cymeto.Tests
 		}
 
 		[Fact]
+		public void RefreshKeepsEachForeignKeyOnceAndAddsANewOne()
+		{
+			DALMSSqlDB dal = Dal("pw");
+			dal.GetTables(false);
+			Run("Shop", "CREATE TABLE Payments (PaymentID int PRIMARY KEY, OrderID int REFERENCES Orders(OrderID))");
+			dal.UpdateTables(false);
+			DBTableCollection tables = dal.UpdateTables(false);
+
+			Assert.Single(Table(tables, "Customers").ChildRelations.Cast<DBRelation>());
+			Assert.Single(Table(tables, "Orders").ParentRelations.Cast<DBRelation>());
+			Assert.Same(Table(tables, "Payments"), Assert.Single(Table(tables, "Orders").ChildRelations.Cast<DBRelation>()).ChildTable);
+		}
+
+		[Fact]
 		public void AggregateSummaryOverTwoTablesGroupedByYear()
 		{
 			DBTableCollection tables = Dal("pw").GetTables(false);

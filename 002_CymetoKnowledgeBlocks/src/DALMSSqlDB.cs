@@ -466,8 +466,11 @@ namespace Cymeto.KnowledgeBlocks
                             dr.ChildColumns.Add(tableCollection[childIndex].Columns.GetColumn(childRows[j]["COLUMN_NAME"].ToString()));
                         }
 
-                        tableCollection[parentIndex].ChildRelations.Add(dr);
-                        tableCollection[childIndex].ParentRelations.Add(dr);
+                        if (!tableCollection[parentIndex].ChildRelations.ContainsSimilar(dr))
+                        {
+                            tableCollection[parentIndex].ChildRelations.Add(dr);
+                            tableCollection[childIndex].ParentRelations.Add(dr);
+                        }
                     }
                 }
             }
