@@ -24,12 +24,12 @@ namespace Cymeto.Tests
 			return Activator.CreateInstance(typeof(DBLibrary).Assembly.GetType("Cymeto.KnowledgeBlocks." + type), Any, null, args, null);
 		}
 
-		static object Call(object o, string method, params object[] args)
+		internal static object Call(object o, string method, params object[] args)
 		{
 			return o.GetType().GetMethod(method, Any).Invoke(o, args);
 		}
 
-		static object Get(object o, string property)
+		internal static object Get(object o, string property)
 		{
 			return o.GetType().GetProperty(property, Any).GetValue(o);
 		}
@@ -88,7 +88,7 @@ namespace Cymeto.Tests
 			Assert.Equal("DF,FE", Route(library, d, e));
 		}
 
-		static KnowledgeControl Block(KnowledgeBlocksDocument doc, KnowledgeControl next, string type, float x, float y, params object[] args)
+		internal static KnowledgeControl Block(KnowledgeBlocksDocument doc, KnowledgeControl next, string type, float x, float y, params object[] args)
 		{
 			KnowledgeControl block = (KnowledgeControl)New(type, new object[] { new PointF(x, y) }.Concat(args).ToArray());
 			doc.KnowledgeControls.Add(block);
@@ -97,7 +97,7 @@ namespace Cymeto.Tests
 			return block;
 		}
 
-		static void Filter(KnowledgeBlocksDocument doc, KnowledgeControl next, float x, DBColumn column, OperationTypeEnum op, object value)
+		internal static void Filter(KnowledgeBlocksDocument doc, KnowledgeControl next, float x, DBColumn column, OperationTypeEnum op, object value)
 		{
 			DBFilter filter = (DBFilter)Get(Block(doc, next, "FilterControl", x, 100), "Filter");
 			filter.Column = column;
@@ -174,6 +174,35 @@ namespace Cymeto.Tests
 				AddAggregate(picker, "Orders", "Amount", AggregationTypeEnum.Count);
 
 				Assert.Equal(new[] { "Sum_Orders_Amount", "Count_Orders_Amount" }, Rows(summary).Cast<DBAggregateItem>().Select(i => i.AggregateTag));
+			}
+		}
+
+		[Fact]
+		public void CopiedBlocksArePastedWithTheirSettings()
+		{
+			using (MainForm form = new MainForm())
+			{
+				KnowledgeBlocksDocument doc = ProgramStartTests.Document(form);
+				doc.Dals.Add(Dal);
+				KnowledgeControl summary = Diagram(doc);
+				DBColumn amount = doc.Library.Tables[1].Columns[1];
+				Rows(summary).Add(new DBAggregateSummaryItem { Column = amount, AggregateFunction = AggregationTypeEnum.Sum });
+				CymetoControlCollection all = new CymetoControlCollection();
+				all.AddRange(doc.KnowledgeControls.Cast<CymetoControl>().ToArray());
+				doc.KnowledgePanel.SetSelectedBlocks(all);
+				Func<string, ToolStripItem> button = name => (ToolStripItem)typeof(MainForm).GetField(name, Any).GetValue(form);
+
+				button("copyButton").PerformClick();
+				Assert.True(button("pasteButton").Enabled);
+				button("pasteButton").PerformClick();
+
+				Assert.Equal(12, doc.KnowledgeControls.Count);
+				KnowledgeControl pasted = (KnowledgeControl)doc.KnowledgePanel.SelectedCymetoControls[0];
+				Assert.Same(doc.KnowledgeControls[6], pasted);
+				Assert.NotSame(Get(summary, "Aggregate"), Get(pasted, "Aggregate"));
+				Assert.Equal(Where(summary), Where(pasted));
+				Assert.Same(amount, Rows(pasted)[0].Column);
+				Assert.Equal(AggregationTypeEnum.Sum, Rows(pasted)[0].AggregateFunction);
 			}
 		}
 

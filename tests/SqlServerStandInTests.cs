@@ -138,6 +138,50 @@ namespace Cymeto.Tests
 			Assert.Equal(9.75 / Math.Sqrt(2), Convert.ToDouble(stDev.Result), 6);
 		}
 
+		/// <summary>Name = Ann OR Amount &gt; 35 into a new result block, on the connection's tables in the library.</summary>
+		static KnowledgeControl OrJoinInto(KnowledgeBlocksDocument doc, string resultBlock)
+		{
+			KnowledgeControl result = KnowledgeBlocksClassesTests.Block(doc, null, resultBlock, 300, 500);
+			KnowledgeControl or = KnowledgeBlocksClassesTests.Block(doc, result, "JoinControl", 300, 300, JoinTypeEnum.Or);
+			KnowledgeBlocksClassesTests.Filter(doc, or, 200, Table(doc.Library.Tables, "Customers").Columns.GetColumn("Name"), OperationTypeEnum.Equal, "Ann");
+			KnowledgeBlocksClassesTests.Filter(doc, or, 400, Table(doc.Library.Tables, "Orders").Columns.GetColumn("Amount"), OperationTypeEnum.Greater, 35);
+			return result;
+		}
+
+		[Fact]
+		public void OrJoinedFiltersFeedADetailGridAndParallelSets()
+		{
+			using (MainForm form = new MainForm())
+			{
+				KnowledgeBlocksDocument doc = ProgramStartTests.Document(form);
+				foreach (DBTable table in Dal("pw").GetTables(false))
+				{
+					doc.Library.AddTable(table);
+				}
+				DBColumn name = Table(doc.Library.Tables, "Customers").Columns.GetColumn("Name");
+				DBColumn amount = Table(doc.Library.Tables, "Orders").Columns.GetColumn("Amount");
+				KnowledgeControl detail = OrJoinInto(doc, "AggregateDetailControl");
+				Grid grid = (Grid)KnowledgeBlocksClassesTests.Get(detail, "Grid");
+				grid.Columns.Add(new GridColumn(grid) { Column = name });
+				grid.Columns.Add(new GridColumn(grid) { Column = amount });
+				KnowledgeControl parallel = OrJoinInto(doc, "ParallelSetControl");
+				ParallelSet set = (ParallelSet)KnowledgeBlocksClassesTests.Get(parallel, "ParallelSet");
+				set.ParallelDimensions.Add(new ParallelDimension(set) { Column = name });
+				set.MainAggregate = new DBAggregateItem { Column = amount, AggregateFunction = AggregationTypeEnum.Sum };
+
+				KnowledgeBlocksClassesTests.Call(detail, "UpdateResults");
+				KnowledgeBlocksClassesTests.Call(parallel, "UpdateResults");
+
+				Assert.Equal(new[] { "Ann 10.5", "Ann 20", "Bob 40" }, grid.Rows.Cast<Row>().Select(r => r[0].Result + " " + Convert.ToDouble(r[1].Result)).OrderBy(r => r));
+				ParallelCells cells = set.ParallelDimensions[0].ParallelCells;
+				Assert.Equal(new[] { "Ann 30.5", "Bob 40" }, cells.Cast<ParallelCell>().Select(c => c.Result + " " + c.ResultSize).OrderBy(c => c));
+				// The SQL window shows each statement with its parameter values.
+				string sql = doc.MessageForm.MessageBox.Text;
+				Assert.Contains("WHERE (([main].[Customers].[Name]  = @P1  )  OR ([main].[Orders].[Amount]  > @P2   )  )Group By [main].[Customers].[Name]", sql);
+				Assert.Contains("@P1 (nvarchar) = Ann\r\n    @P2 (decimal) = 35", sql);
+			}
+		}
+
 		[Fact]
 		public void WrongPasswordIsRefusedAsLoginFailure()
 		{

@@ -460,8 +460,15 @@ namespace Cymeto.KnowledgeBlocks
             KnowledgeControl cCurrentBlock = (KnowledgeControl)IsBlockClicked(cClickedPoint, true);
             if (e.Button == MouseButtons.Right && cCurrentBlock != null && SelectedCymetoControls.Contains(cCurrentBlock))
             {
-                if (_contextMenu == null) { _contextMenu = new ContextMenu(this); _contextMenu.StartPosition = FormStartPosition.Manual; }
-                if (!_contextMenu.Moved) _contextMenu.Location = MousePosition;
+                if (_contextMenu == null)
+                {
+                    _contextMenu = new ContextMenu(this);
+                    _contextMenu.StartPosition = FormStartPosition.Manual;
+                }
+                if (!_contextMenu.Moved)
+                {
+                    _contextMenu.Location = MousePosition;
+                }
                 _contextMenu.Show();
             }
             if (SelectedCymetoControls.Count > 0)
@@ -658,7 +665,7 @@ namespace Cymeto.KnowledgeBlocks
                     }
                     ((KnowledgeControl)cCopies[i]).IsPathValid = false;
                 }
-                Clipboard.SetDataObject(cCopies);
+                Clipboard.SetDataObject(new DataObject(cCopies), true);
                 if (BlocksCopiedToClipboard != null) { BlocksCopiedToClipboard(this, null); }
             }
         }
