@@ -95,6 +95,7 @@ namespace Cymeto.Windows.Controls
 			if(value.IsSelected)
 				value.SetSelected=false;
 			value.SetTreeView = null;
+			ControlTreeNode removedNode = value;
 			while(value.TraversalPreOrderNextNode != null)
 			{
 				value = value.TraversalPreOrderNextNode;
@@ -110,7 +111,7 @@ namespace Cymeto.Windows.Controls
 					previousNode.TraversalPreOrderNextNode.SetTraversalPreOrderPrevNode = previousNode;
 			}
 			if(ControlTreeNodeDeleted != null)
-				ControlTreeNodeDeleted(value,null);
+				ControlTreeNodeDeleted(removedNode,null);
 		}
 		public void RemoveAt(int Index)
 		{
