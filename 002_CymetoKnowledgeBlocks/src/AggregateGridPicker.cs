@@ -440,6 +440,7 @@ namespace Cymeto.KnowledgeBlocks
             this.DBColumn.HeaderText = "Column";
             this.DBColumn.Name = "DBColumn";
             this.DBColumn.ReadOnly = true;
+            this.DBColumn.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // Sort
             // 
@@ -448,7 +449,7 @@ namespace Cymeto.KnowledgeBlocks
             this.Sort.HeaderText = "Sort";
             this.Sort.Name = "Sort";
             this.Sort.Resizable = System.Windows.Forms.DataGridViewTriState.True;
-            this.Sort.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
+            this.Sort.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // GroupBy
             // 
@@ -462,6 +463,7 @@ namespace Cymeto.KnowledgeBlocks
             // 
             this.Caption.HeaderText = "Title";
             this.Caption.Name = "Caption";
+            this.Caption.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // flowLayoutPanel1
             // 
