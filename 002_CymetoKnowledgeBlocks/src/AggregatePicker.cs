@@ -217,6 +217,11 @@ namespace Cymeto.KnowledgeBlocks
 
         private void tbText_TextChanged(object sender, EventArgs e)
         {
+            if (_populatingControls || _selectedAggregate == null)
+            {
+                return;
+            }
+
             _selectedAggregate.Text = tbText.Text;
 
             if (this.SelectedAggregateChanged != null)
