@@ -154,8 +154,8 @@ namespace Cymeto.KnowledgeBlocks
                 {
                     Bitmap image = (Bitmap)_image;
                     image.MakeTransparent(_mapsToTransparent);
-                    SetBackColor();
                 }
+                SetBackColor();
             }
         }
         public ImageLayout ImageLayout
@@ -226,8 +226,10 @@ namespace Cymeto.KnowledgeBlocks
             }
             if(_transparency == 100)
             {
-                System.Drawing.Drawing2D.HatchBrush h = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.DashedUpwardDiagonal, Color.FromArgb(125, Color.Black), Color.Transparent);
-                e.Graphics.FillRectangle(h, this.ClientRectangle);
+                using (System.Drawing.Drawing2D.HatchBrush h = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.DashedUpwardDiagonal, Color.FromArgb(125, Color.Black), Color.Transparent))
+                {
+                    e.Graphics.FillRectangle(h, this.ClientRectangle);
+                }
             }
         }
         #endregion
@@ -368,18 +370,19 @@ namespace Cymeto.KnowledgeBlocks
                 BeforeExpandedChanged(this, null);
             if (expand)
             {
-                // Places the menu just below the control and clamps it to the primary screen: on a
+                // Places the menu just below the control and clamps it to the control's screen: on a
                 // 1920-pixel-wide screen, a 200-pixel menu starting at x 1800 moves to x 1720.
                 Point p = PointToScreen(_button.Location);
                 int left = p.X;
                 int top = p.Y + this.Height;
-                if (left + _menu.Width > Screen.PrimaryScreen.Bounds.Width)
+                Rectangle screen = Screen.FromControl(this).Bounds;
+                if (left + _menu.Width > screen.Right)
                 {
-                    left = Screen.PrimaryScreen.Bounds.Width - _menu.Width;
+                    left = screen.Right - _menu.Width;
                 }
-                if (top + _menu.Height > Screen.PrimaryScreen.Bounds.Height)
+                if (top + _menu.Height > screen.Bottom)
                 {
-                    top = Screen.PrimaryScreen.Bounds.Height - _menu.Height;
+                    top = screen.Bottom - _menu.Height;
                 }
                 _menu.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
                 _menu.Location = new Point(left, top);
@@ -403,6 +406,10 @@ namespace Cymeto.KnowledgeBlocks
                 if (components != null)
                 {
                     components.Dispose();
+                }
+                if (_menu != null)
+                {
+                    _menu.Dispose();
                 }
             }
             base.Dispose(disposing);
