@@ -507,7 +507,7 @@ namespace Cymeto.KnowledgeBlocks
                     dr["Y"] = 1;
                     break;
                 case "Goldenrod":
-                    dr["X"] = 0;
+                    dr["X"] = 16;
                     dr["Y"] = 1;
                     break;
                 case "DarkGoldenrod":
