@@ -624,7 +624,7 @@ namespace Cymeto.KnowledgeBlocks
 
 			for (int i = 0; i < this._cymetoControls.Count; i++)
 			{
-				if (this._cymetoControls[i].BlockVisible(this._selectionType, selectionRectangle))
+				if ((this._cymetoControls[i].BlockVisible(this._selectionType, selectionRectangle)) && (!this._cymetoControls[i].IsSelected))
 				{
 					this._cymetoControls[i].IsSelected = true;
 					this._selectedCymetoControls.Add(this._cymetoControls[i]);
@@ -728,8 +728,8 @@ namespace Cymeto.KnowledgeBlocks
 		protected void MouseSnap()
 		{
 			this._mouseLocation = this.InvertTransform(this.PointToClient(Control.MousePosition));
-			int newX = (int)((float)_mouseLocation.X / (float)this._snapX + 0.5f) * this._snapX;
-			int newY = (int)((float)_mouseLocation.Y / (float)this._snapY + 0.5f) * this._snapY;
+			int newX = (int)Math.Floor((float)_mouseLocation.X / (float)this._snapX + 0.5f) * this._snapX;
+			int newY = (int)Math.Floor((float)_mouseLocation.Y / (float)this._snapY + 0.5f) * this._snapY;
 			this._mouseSnapLocation.X = newX;
 			this._mouseSnapLocation.Y = newY;
 		}
@@ -851,8 +851,8 @@ namespace Cymeto.KnowledgeBlocks
 
 		protected override void OnKeyUp(KeyEventArgs e)
 		{
-			this._ctrlDown = false;
-			this._shiftDown = false;
+			this._ctrlDown = e.Control;
+			this._shiftDown = e.Shift;
 			base.OnKeyUp(e);
 		}
 
@@ -872,7 +872,8 @@ namespace Cymeto.KnowledgeBlocks
 				this.DrawGrid(pe.Graphics);
 
 				pe.Graphics.ResetTransform();
-				pe.Graphics.Transform = this.TransformMatrix;
+				using (Matrix transform = this.TransformMatrix)
+					pe.Graphics.Transform = transform;
 				pe.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
 
 				RectangleF bounds;
@@ -938,8 +939,10 @@ namespace Cymeto.KnowledgeBlocks
 						this.DrawSelectionBorder(pe.Graphics);
 					if ((!this._isSelecting) && (this.SelectedCymetoControls.Count > 1))
 					{
-						pe.Graphics.DrawRectangle(new Pen(Color.LightSkyBlue), this.SelectedCymetoControlsBounds.X, this.SelectedCymetoControlsBounds.Y, this.SelectedCymetoControlsBounds.Width, this.SelectedCymetoControlsBounds.Height);
-						pe.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(100, Color.LightSkyBlue)), this.SelectedCymetoControlsBounds);
+						using (Pen boundsPen = new Pen(Color.LightSkyBlue))
+							pe.Graphics.DrawRectangle(boundsPen, this.SelectedCymetoControlsBounds.X, this.SelectedCymetoControlsBounds.Y, this.SelectedCymetoControlsBounds.Width, this.SelectedCymetoControlsBounds.Height);
+						using (SolidBrush boundsBrush = new SolidBrush(Color.FromArgb(100, Color.LightSkyBlue)))
+							pe.Graphics.FillRectangle(boundsBrush, this.SelectedCymetoControlsBounds);
 					}
 
 					if (this.SelectedCymetoControls.Count == 1)
