@@ -189,7 +189,7 @@ namespace Cymeto.KnowledgeBlocks
                         }
                         break;
                     case SQLConnectionTypeEnum.SQLFile:
-                        if (this.DataSource != recvDal.DataSource)
+                        if (this.DataSource != recvDal.DataSource || this.InitialCatalog != recvDal.InitialCatalog)
                         {
                             return false;
                         }
@@ -316,8 +316,8 @@ namespace Cymeto.KnowledgeBlocks
             try
             {
                 this.OpenConnection(false);
-                DataTable cols = _conn.GetSchema(SqlClientMetaDataCollectionNames.Columns, new string[] { null, null, table.TableName });
-                DataTable idxCols = _conn.GetSchema(SqlClientMetaDataCollectionNames.IndexColumns, new string[] { null, null, table.TableName });
+                DataTable cols = _conn.GetSchema(SqlClientMetaDataCollectionNames.Columns, new string[] { null, table.TableSchema, table.TableName });
+                DataTable idxCols = _conn.GetSchema(SqlClientMetaDataCollectionNames.IndexColumns, new string[] { null, table.TableSchema, table.TableName });
                 SqlDataAdapter constraints = new SqlDataAdapter("SELECT CONSTRAINT_CATALOG, CONSTRAINT_SCHEMA, CONSTRAINT_NAME, TABLE_CATALOG, TABLE_SCHEMA, TABLE_NAME, CONSTRAINT_TYPE, IS_DEFERRABLE, INITIALLY_DEFERRED FROM INFORMATION_SCHEMA.TABLE_CONSTRAINTS", _conn);
                 DataTable constraintTable = new DataTable();
                 constraints.Fill(constraintTable);
@@ -449,6 +449,10 @@ namespace Cymeto.KnowledgeBlocks
                 {
                     DataRow[] parentRows = columnTable.Select("CONSTRAINT_NAME = '" + fkTable.Rows[i]["UNIQUE_CONSTRAINT_NAME"].ToString().Replace("'", "''") + "'", "ORDINAL_POSITION");
                     DataRow[] childRows = columnTable.Select("CONSTRAINT_NAME = '" + fkTable.Rows[i]["CONSTRAINT_NAME"].ToString().Replace("'", "''") + "'", "ORDINAL_POSITION");
+                    if (parentRows.Length == 0 || childRows.Length == 0)
+                    {
+                        continue;
+                    }
 
                     int parentIndex = tableCollection.IndexOf(parentRows[0]["TABLE_SCHEMA"].ToString(), parentRows[0]["TABLE_NAME"].ToString());
                     int childIndex = tableCollection.IndexOf(childRows[0]["TABLE_SCHEMA"].ToString(), childRows[0]["TABLE_NAME"].ToString());
