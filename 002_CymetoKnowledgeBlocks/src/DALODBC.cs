@@ -50,6 +50,8 @@ namespace Cymeto.KnowledgeBlocks
         {
             try
             {
+                if (_conn != null)
+                    _conn.Dispose();
                 _conn = new OdbcConnection();
                 OdbcConnectionStringBuilder builder = new OdbcConnectionStringBuilder();
                 builder.Dsn = _dataSource;
@@ -121,10 +123,14 @@ namespace Cymeto.KnowledgeBlocks
                 DataTable tables = _conn.GetSchema("Tables");
                 for (int i = 0; i < tables.Rows.Count; i++)
                 {
-                    DBTable table = new DBTable(this, tables.Rows[i]["TABLE_SCHEM"].ToString(), tables.Rows[i]["TABLE_NAME"].ToString(), tables.Rows[i]["TABLE_NAME"].ToString(), tables.Rows[i]["TABLE_TYPE"].ToString(), 0, 0);
-                    AddUpdateColumns(table, false);
-                    if (table.Columns.Count > 0)    // dont add without Columns
-                        _tables.Add(table);
+                    if (includeSystemTables ||
+                        (tables.Rows[i]["TABLE_TYPE"].ToString() != "ACCESS TABLE" && tables.Rows[i]["TABLE_TYPE"].ToString() != "SYSTEM TABLE"))
+                    {
+                        DBTable table = new DBTable(this, tables.Rows[i]["TABLE_SCHEM"].ToString(), tables.Rows[i]["TABLE_NAME"].ToString(), tables.Rows[i]["TABLE_NAME"].ToString(), tables.Rows[i]["TABLE_TYPE"].ToString(), 0, 0);
+                        AddUpdateColumns(table, false);
+                        if (table.Columns.Count > 0)    // dont add without Columns
+                            _tables.Add(table);
+                    }
                 }
                 AddForeignKeys(_tables, false);
                 
@@ -223,6 +229,11 @@ namespace Cymeto.KnowledgeBlocks
                     bool isUnique = false;
                     bool isPrimaryKey = false;
                     bool isAutoNumber = false;
+                    foreach (DataRow idxRow in rowView.Row.GetChildRows("IDX"))
+                    {
+                        if (idxRow["NON_UNIQUE"] != DBNull.Value && Convert.ToInt32(idxRow["NON_UNIQUE"]) == 0)
+                            isUnique = true;
+                    }
 
                     short columnPosition = 0;
                     Int32 columnSize = 0;
@@ -243,7 +254,7 @@ namespace Cymeto.KnowledgeBlocks
                     if (rowView["SQL_DATETIME_SUB"].GetType() != typeof(System.DBNull))
                         dateTimePrecision = Convert.ToInt16(rowView["SQL_DATETIME_SUB"]);
 
-                    if (rowView["NULLABLE"].ToString() == "YES")
+                    if (rowView["IS_NULLABLE"].ToString() == "NO")
                         isRequired = true;
                     
                     DBColumn dColumn = new DBColumn(   rowView["COLUMN_NAME"].ToString(), 
