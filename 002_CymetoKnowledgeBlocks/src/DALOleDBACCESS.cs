@@ -107,7 +107,7 @@ namespace Cymeto.KnowledgeBlocks
             }
             catch (Exception e)
             {
-                _connectionValid = true;
+                _connectionValid = false;
                 throw e;
             }
         }
