@@ -1174,6 +1174,11 @@ namespace Cymeto.KnowledgeBlocks
 			this._columnUnique = col._columnUnique;
 			this._columnPrimary = col._columnPrimary;
 			this._columnIndexed = col._columnIndexed;
+			// If list of values is not manually set - use smart defaults.
+			if(!_useListOfValuesManuallySet) 
+			{
+				_useListOfValues = (_columnIndexed && !_columnPrimary && !_columnUnique);
+			}
 		}
 
 		/// <summary>
