@@ -200,7 +200,15 @@ namespace Cymeto.KnowledgeBlocks {
             columnName.Visible = true;
             tintPos = tintPos + columnName.Height;
 
-            this.Height = columnName.Bottom;
+            if (_column.UseInAnalysis) {
+                foreach (Label detail in new Label[] { columnPrecision, columnMin, columnMax, columnIndexed }) {
+                    detail.Location = new Point(0, tintPos);
+                    detail.Visible = true;
+                    tintPos = tintPos + detail.Height;
+                }
+            }
+
+            this.Height = tintPos;
 
             this.ResumeLayout(true);
         }
