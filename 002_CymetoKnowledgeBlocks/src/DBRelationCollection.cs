@@ -77,8 +77,8 @@ namespace Cymeto.KnowledgeBlocks
 			{
 				if(this[i].IsKnowledgeBlocksRelation==value.IsKnowledgeBlocksRelation && this[i].ParentTable==value.ParentTable && this[i].ChildTable==value.ChildTable)
 				{
-					bool areSimilar=true;
-					for(int j=0;j<this[i].ParentColumns.Count;j++)
+					bool areSimilar=this[i].ParentColumns.Count==value.ParentColumns.Count && this[i].ChildColumns.Count==value.ChildColumns.Count;
+					for(int j=0;areSimilar && j<this[i].ParentColumns.Count;j++)
 					{
 						if(this[i].ParentColumns[j]!=value.ParentColumns[j])
 						{
