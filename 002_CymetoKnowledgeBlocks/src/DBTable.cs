@@ -139,6 +139,7 @@ namespace Cymeto.KnowledgeBlocks
         }
         private void DBColumnDeleted(object sender, EventArgs e)
         {
+            ((DBColumn)sender).UseInAnalysisChanged -= new EventHandler(UseAsFilterChanged);
             if (ColumnDeleted != null)
                 ColumnDeleted(sender, null);
         }
