@@ -58,7 +58,8 @@ namespace Cymeto.KnowledgeBlocks
 
         public void UpdateRowsColsValues()
         {
-            expandCollapseContainer.Panel.Controls.Clear();
+            while (expandCollapseContainer.Panel.Controls.Count > 0)
+                expandCollapseContainer.Panel.Controls[0].Dispose();
 
             Label rowsLabel = new Label();
             rowsLabel.AutoSize = true;
