@@ -242,7 +242,7 @@ namespace Cymeto.KnowledgeBlocks
                         }
                         _dal.Password = this.password.Text;
                     }
-                    else if (_dal.GetType() == typeof(DALMSSqlDB))
+                    else if (_dal.GetType() == typeof(DALMSSqlDB) && !((DALMSSqlDB)_dal).IntegratedSecurity)
                     {
                         _dal.UserID = this.userName.Text;
                         _dal.Password = this.password.Text;
