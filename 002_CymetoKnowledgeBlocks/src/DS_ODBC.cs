@@ -368,13 +368,13 @@ namespace Cymeto.KnowledgeBlocks
 
             if (subkey != null)
             {
-                subkey = subkey.OpenSubKey("ODBC");
+                subkey = OpenChildAndClose(subkey, "ODBC");
                 if (subkey != null)
                 {
-                    subkey = subkey.OpenSubKey("ODBC.INI");
+                    subkey = OpenChildAndClose(subkey, "ODBC.INI");
                     if (subkey != null)
                     {
-                        subkey = subkey.OpenSubKey("ODBC Data Sources");
+                        subkey = OpenChildAndClose(subkey, "ODBC Data Sources");
                         if (subkey != null)
                         {
                             foreach (string valueName in subkey.GetValueNames())
@@ -418,13 +418,13 @@ namespace Cymeto.KnowledgeBlocks
 
             if (subkey != null)
             {
-                subkey = subkey.OpenSubKey("ODBC");
+                subkey = OpenChildAndClose(subkey, "ODBC");
                 if (subkey != null)
                 {
-                    subkey = subkey.OpenSubKey("ODBC.INI");
+                    subkey = OpenChildAndClose(subkey, "ODBC.INI");
                     if (subkey != null)
                     {
-                        subkey = subkey.OpenSubKey("ODBC Data Sources");
+                        subkey = OpenChildAndClose(subkey, "ODBC Data Sources");
                         if (subkey != null)
                         {
                             foreach (string valueName in subkey.GetValueNames())
@@ -445,6 +445,18 @@ namespace Cymeto.KnowledgeBlocks
             }
 
             return dsl;
+        }
+
+        private static Microsoft.Win32.RegistryKey OpenChildAndClose(Microsoft.Win32.RegistryKey parent, string name)
+        {
+            try
+            {
+                return parent.OpenSubKey(name);
+            }
+            finally
+            {
+                parent.Close();
+            }
         }
 
         /// <summary>
@@ -493,7 +505,6 @@ namespace Cymeto.KnowledgeBlocks
                     MessageBox.Show("Datasource missing!", "Error",
                         MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
-                    this.DialogResult = DialogResult.Abort;
                 }
                 else
                 {
