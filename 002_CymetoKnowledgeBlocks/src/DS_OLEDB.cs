@@ -211,6 +211,7 @@ namespace Cymeto.KnowledgeBlocks
 
 		private void bOK_Click(object sender, System.EventArgs e)
 		{
+			DALOleDBACCESS previous=null;
 			try
 			{
 				Cursor.Current=Cursors.WaitCursor;
@@ -227,6 +228,7 @@ namespace Cymeto.KnowledgeBlocks
 					}
 					else
 					{
+						previous=new DALOleDBACCESS(_dal.DataSource,_dal.UserID,_dal._passwordNotSaved,_dal.WorkGroupFile,_dal.SavePassword,_dal.Security);
 						_dal.DataSource=DataSource;
 						_dal.Security=this.Security;
 						_dal.Password=this.Password;
@@ -236,6 +238,7 @@ namespace Cymeto.KnowledgeBlocks
 					}
 					if (!_dal.OpenConnection(true)) 
 					{
+						RestoreDal(previous);
 						this.DialogResult=DialogResult.Abort ;
 					}
 				}
@@ -246,8 +249,21 @@ namespace Cymeto.KnowledgeBlocks
 			{
 				Cursor.Current=Cursors.Default;
 				MessageBox.Show(ex.Message, "Error!");
+				RestoreDal(previous);
 				this.DialogResult=DialogResult.Abort ;
 			}
+		}
+
+		private void RestoreDal(DALOleDBACCESS previous)
+		{
+			if (previous==null)
+				return;
+			_dal.DataSource=previous.DataSource;
+			_dal.Security=previous.Security;
+			_dal.Password=previous._passwordNotSaved;
+			_dal.SavePassword=previous.SavePassword;
+			_dal.UserID=previous.UserID;
+			_dal.WorkGroupFile=previous.WorkGroupFile;
 		}
 
 		private void rb_CheckedChanged(object sender, System.EventArgs e)
