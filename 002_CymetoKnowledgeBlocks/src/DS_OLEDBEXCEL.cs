@@ -107,6 +107,7 @@ namespace Cymeto.KnowledgeBlocks
 
         private void bOK_Click(object sender, EventArgs e)
         {
+            DALOleDBEXCEL previous = null;
             try
             {
                 Cursor.Current = Cursors.WaitCursor;
@@ -122,6 +123,7 @@ namespace Cymeto.KnowledgeBlocks
                         _dal = new DALOleDBEXCEL(DataSource, Password, SavePassword, FirstRowContainsHeaders);
                     else
                     {
+                        previous = new DALOleDBEXCEL(_dal.DataSource, _dal._passwordNotSaved, _dal.SavePassword, _dal.FirstRowContainsHeaders);
                         _dal.DataSource = DataSource;
                         _dal.Password = Password;
                         _dal.SavePassword = SavePassword;
@@ -129,6 +131,7 @@ namespace Cymeto.KnowledgeBlocks
                     }
                     if (!(_dal.OpenConnection(true)))
                     {
+                        RestoreDal(previous);
                         DialogResult = DialogResult.Abort;
                     }
                 }
@@ -138,9 +141,20 @@ namespace Cymeto.KnowledgeBlocks
             {
                 Cursor.Current = Cursors.Default;
                 MessageBox.Show(ex.Message, "Error!");
+                RestoreDal(previous);
                 DialogResult = DialogResult.Abort;
                 return;
             }
+        }
+
+        private void RestoreDal(DALOleDBEXCEL previous)
+        {
+            if (previous == null)
+                return;
+            _dal.DataSource = previous.DataSource;
+            _dal.Password = previous._passwordNotSaved;
+            _dal.SavePassword = previous.SavePassword;
+            _dal.FirstRowContainsHeaders = previous.FirstRowContainsHeaders;
         }
         #endregion
 
