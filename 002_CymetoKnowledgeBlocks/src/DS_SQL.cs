@@ -430,6 +430,7 @@ namespace Cymeto.KnowledgeBlocks
                     connectionType.SelectedItem = SQLConnectionTypeEnum.SQLServer;
                     serverName.SelectedIndex = -1;
                     databaseName.SelectedIndex = -1;
+                    fileName.Text = "";
                     rbWinAuth.Checked = true;
                     password.Text = "";
                     userName.Text = "";
@@ -622,12 +623,15 @@ namespace Cymeto.KnowledgeBlocks
                 builder.UserID = UserID;
                 builder.Password = Password;
 
-                SqlConnection conn = new SqlConnection();
-                conn.ConnectionString = builder.ConnectionString;
-                conn.Open();
-                // Get a list of Databases
-                DataTable dbs = conn.GetSchema(SqlClientMetaDataCollectionNames.Databases);
-                conn.Close();
+                DataTable dbs;
+                using (SqlConnection conn = new SqlConnection())
+                {
+                    conn.ConnectionString = builder.ConnectionString;
+                    conn.Open();
+                    // Get a list of Databases
+                    dbs = conn.GetSchema(SqlClientMetaDataCollectionNames.Databases);
+                    conn.Close();
+                }
                 // The list is replaced only after the schema read succeeds, so a failed refresh
                 // keeps the old entries.
                 databaseName.Items.Clear();
