@@ -60,6 +60,14 @@ namespace Cymeto.KnowledgeBlocks
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                if (_addSQL != null) _addSQL.Dispose();
+                if (_addAccess != null) _addAccess.Dispose();
+                if (_addExcel != null) _addExcel.Dispose();
+                if (_addTxt != null) _addTxt.Dispose();
+                if (_addODBC != null) _addODBC.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -272,7 +280,15 @@ namespace Cymeto.KnowledgeBlocks
                 ControlTreeNode newNode = AddDataSourceNode(dal);
                 // Tables are read live from the database here, and the connection joins _dals only
                 // after that call returns.
-                AddTablesToTree(newNode, true);
+                try
+                {
+                    AddTablesToTree(newNode, true);
+                }
+                catch
+                {
+                    dataSourceTree.Nodes.RemoveAt(dataSourceTree.Nodes.Count - 1);
+                    throw;
+                }
                 _dals.Add(dal);
             }
         }
@@ -492,6 +508,7 @@ namespace Cymeto.KnowledgeBlocks
                     dalControl.Tag = _addSQL.DAL;
                     dalControl.ParentTreeNode.Tag = _addSQL.DAL;
                     dalControl.ConnectionName = _addSQL.DAL.DALName;
+                    _dals.ChangesSaved = false;
                 }
             }
             else if (dal.GetType() == typeof(DALODBC))
