@@ -18,6 +18,8 @@ namespace Cymeto.KnowledgeBlocks
 
         private void DataSourcePicker_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing)
+                return;
             e.Cancel = true;
             this.Hide();
         }
