@@ -82,14 +82,16 @@ namespace Cymeto.KnowledgeBlocks
 
 				Pen pen;
 				pen = new Pen(this.BorderColor);
-				pen.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
-				pen.EndCap = System.Drawing.Drawing2D.LineCap.Round;
-				pen.StartCap = System.Drawing.Drawing2D.LineCap.Round;
-				pen.Width = this.BorderWidth;
+				try {
+					pen.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
+					pen.EndCap = System.Drawing.Drawing2D.LineCap.Round;
+					pen.StartCap = System.Drawing.Drawing2D.LineCap.Round;
+					pen.Width = this.BorderWidth;
 
-				g.DrawPath(pen, _bodyPath);
-
-				pen.Dispose();
+					g.DrawPath(pen, _bodyPath);
+				} finally {
+					pen.Dispose();
+				}
 			} catch (Exception ex) {
 				this.IsPathValid = false;
 			}
