@@ -68,6 +68,10 @@ namespace Cymeto.KnowledgeBlocks
 			{
 				components.Dispose();
 			}
+			if (disposing && (_datePicker != null))
+			{
+				_datePicker.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 
@@ -990,6 +994,7 @@ namespace Cymeto.KnowledgeBlocks
 			// Get the related tables of the column's table
 			DBTableCollection tables = _selectedFilter.Column.Table.GetRelatedTables();
 			cmColumn2.Items.Clear();
+			bColumn2.Text = _selectedFilter.Column2 != null ? _selectedFilter.Column2.ColumnCaption : "...";
 			//
 			// Adding a menu per table with an item per column
 			//
@@ -1033,6 +1038,7 @@ namespace Cymeto.KnowledgeBlocks
 			catch (Exception ex)
 			{
 				Cursor.Current = Cursors.Default;
+				_indexedValuesPopulated = false;
 				MessageBox.Show(ex.Message, "Error!");
 			}
 		}
@@ -1252,6 +1258,7 @@ namespace Cymeto.KnowledgeBlocks
 				_selectedFilter.CompareType = FilterCompareTypeEnum.Value;
 				_selectedFilter.CalculatedDate = true;
 				cbCompareType.SelectedIndex = cbCompareType.Items.IndexOf(FilterCompareTypeEnum.Value);
+				LayoutControls();
 				_compareTypeSet = true;
 				_multipleCompareTypeSelected = false;
 				_selectedFilter.CalculatedDate = true;
@@ -1441,8 +1448,8 @@ namespace Cymeto.KnowledgeBlocks
 			{
 				if (_indexedValuesPopulated == false)
 				{
-					PopulateIndexedValues();
 					_indexedValuesPopulated = true;
+					PopulateIndexedValues();
 				}
 			}
 			catch (Exception)
