@@ -224,9 +224,11 @@ namespace Cymeto.KnowledgeBlocks
                         SelectedFontChanged(this, null);
                 }
             }
-            catch (System.Exception ex)
+            catch (System.ArgumentException)
             {
-                throw ex;
+                _populatingControls = true;
+                cbFontFamily.SelectedIndex = _multipleFontFamilySelected ? -1 : cbFontFamily.Items.IndexOf(_selectedFont.FontFamily.Name);
+                _populatingControls = false;
             }
         }
         #endregion
@@ -252,7 +254,7 @@ namespace Cymeto.KnowledgeBlocks
                     // as "abc" throws FormatException, and the catch empties the box with no font
                     // change and no event.
                     float fontSize = System.Convert.ToSingle(cbSize.Text);
-                    if (cbSize.SelectedText != _selectedFont.Size.ToString())
+                    if (fontSize != _selectedFont.Size || _multipleFontSizeSelected)
                     {
                         _selectedFont = new Font(_selectedFont.FontFamily, fontSize, _selectedFont.Style);
                         _fontSizeSet = true;
@@ -326,7 +328,18 @@ namespace Cymeto.KnowledgeBlocks
                 fontStyle = fontStyle | FontStyle.Underline;
             if (bStrikeout.BackColor == _pressedButtonBackColor)
                 fontStyle = fontStyle | FontStyle.Strikeout;
-            _selectedFont = new Font(_selectedFont, fontStyle);
+            try
+            {
+                _selectedFont = new Font(_selectedFont, fontStyle);
+            }
+            catch (System.ArgumentException)
+            {
+                bBold.BackColor = (_selectedFont.Bold && !_multipleBoldSelected) ? _pressedButtonBackColor : _unPressedButtonBackColor;
+                bItalic.BackColor = (_selectedFont.Italic && !_multipleItalicSelected) ? _pressedButtonBackColor : _unPressedButtonBackColor;
+                bUnderline.BackColor = (_selectedFont.Underline && !_multipleUnderlineSelected) ? _pressedButtonBackColor : _unPressedButtonBackColor;
+                bStrikeout.BackColor = (_selectedFont.Strikeout && !_multipleStrikeoutSelected) ? _pressedButtonBackColor : _unPressedButtonBackColor;
+                return;
+            }
             if (SelectedFontChanged != null)
                 SelectedFontChanged(this, null);
         }
