@@ -48,7 +48,7 @@ namespace Cymeto.KnowledgeBlocks
             }
             set
             {
-                if (_parentKnowledgeControl != null && value == null)
+                if (_parentKnowledgeControl != null)
                 {
                     _parentKnowledgeControl.MouseMove -= this.ParentKnowledgeControl_MouseMove;
                     _parentKnowledgeControl.MouseDown -= this.ParentKnowledgeControl_MouseDown;
@@ -338,6 +338,7 @@ namespace Cymeto.KnowledgeBlocks
             g.DrawString(_title, Font, b, _titleBounds, sf);
 
             b.Dispose();
+            sf.Dispose();
 
 
             // draw column header row
@@ -392,6 +393,7 @@ namespace Cymeto.KnowledgeBlocks
             }
             b.Dispose();
             gridPen.Dispose();
+            headerFormat.Dispose();
 
             // Draw the actual grid result readonly cells (some may be preview if result not valid).
             startX = _gridStartX;
@@ -698,6 +700,7 @@ namespace Cymeto.KnowledgeBlocks
             Matrix rotate = new Matrix();
             rotate.RotateAt(-_parentKnowledgeControl._textRotation, _parentKnowledgeControl._textStartPoint);
             rotate.TransformPoints(loc);
+            rotate.Dispose();
             return loc[0];
 
         }
@@ -735,7 +738,7 @@ namespace Cymeto.KnowledgeBlocks
                 x += Columns[i].Width;
             }
 
-            row = Math.Truncate((location.Y - y) / RowHeight);
+            row = Math.Floor((location.Y - y) / RowHeight);
 
             // only want to be able to do operations with the mouse over the first grid row.
             if (row == 0)
@@ -820,6 +823,8 @@ namespace Cymeto.KnowledgeBlocks
         {
             if (col == -1 || row == -1)
             {
+                _mouseOverCol = -1;
+                _mouseOverRow = -1;
                 _parentKnowledgeControl.ToolTipText = "";
             }
             else
