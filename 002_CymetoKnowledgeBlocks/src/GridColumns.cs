@@ -69,7 +69,7 @@ namespace Cymeto.KnowledgeBlocks
             }
             else
             {
-                newIndex++;
+                newIndex--;
                 if (newIndex >= Count)
                 {
                     this.Add(g);
