@@ -134,17 +134,16 @@ namespace Cymeto.KnowledgeBlocks
 
 		internal override void DrawBlock(Graphics g)
 		{
+			Pen p = null;
+			PenCollection pens = null;
 			try {
 				base.DrawBlock(g);
 
-				Pen p;
 				p = new Pen(this.BorderColor);
 				p.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
 				p.EndCap = System.Drawing.Drawing2D.LineCap.Round;
 				p.StartCap = System.Drawing.Drawing2D.LineCap.Round;
 				p.Width = this.BorderWidth;
-
-				PenCollection pens;
 
 				pens = GetBlockLanesPens(_joinLineWidth);
 
@@ -190,10 +189,16 @@ namespace Cymeto.KnowledgeBlocks
 					}
 				}
 
-				pens.Clear();
-				p.Dispose();
 			} catch (Exception ex) {
 				this.IsPathValid = false;
+			} finally {
+				if (pens != null) {
+					for (int i = 0; i < pens.Count; i++) {
+						pens[i].Dispose();
+					}
+					pens.Clear();
+				}
+				if (p != null) p.Dispose();
 			}
 		}
 
