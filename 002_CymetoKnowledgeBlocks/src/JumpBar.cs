@@ -94,6 +94,7 @@ namespace Cymeto.KnowledgeBlocks
             _parent.CymetoControlsRealBoundsChanged+=new EventHandler(ParentRealBlocksBoundsChanged);
             _parent.ViewRegionChanged += new EventHandler(ParentViewRegionChanged);
             _parent.MouseWheel+= new MouseEventHandler(ParentMouseWheel);
+            _animTimer.SynchronizingObject = _parent;
 
             SetBar();
         }
@@ -381,7 +382,7 @@ namespace Cymeto.KnowledgeBlocks
                     }
                     _currentX = -Parent.TranslateX;
                 }
-                else if (_animDestination > Parent.TranslateX)
+                else
                 {
                     if (_animDestination > Parent.TranslateX + _animStepInPixel)
                     {
@@ -415,7 +416,7 @@ namespace Cymeto.KnowledgeBlocks
                     }
                     _currentY = -Parent.TranslateY;
                 }
-                else if (_animDestination > Parent.TranslateY)
+                else
                 {
                     if (_animDestination > Parent.TranslateY + _animStepInPixel)
                     {
@@ -605,6 +606,7 @@ namespace Cymeto.KnowledgeBlocks
                         g.DrawRectangle(pen, _visibleScreen.X + offsetX * _sectorXWidth, _visibleScreen.Bottom - barWidth * 2, _sectorXWidth, barWidth);
                         System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath();
                         path.AddRectangle(new RectangleF(_visibleScreen.X + offsetX * _sectorXWidth, _visibleScreen.Bottom - barWidth * 2, _sectorXWidth, barWidth));
+                        path.Dispose();
                         g.FillRectangle(sliderBrush, _visibleScreen.X + offsetX * _sectorXWidth, _visibleScreen.Bottom - barWidth * 2, _sectorXWidth, barWidth);
                         if (_sliderX.IsVisible(Parent.MouseLocation))
                         {
@@ -640,6 +642,7 @@ namespace Cymeto.KnowledgeBlocks
                         g.DrawRectangle(pen, _visibleScreen.X + offsetX * _sectorXWidth, _visibleScreen.Bottom - barWidth * 2, _sectorXWidth, barWidth);
                         System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath();
                         path.AddRectangle(new RectangleF(_visibleScreen.X + offsetX * _sectorXWidth, _visibleScreen.Bottom - barWidth * 2, _sectorXWidth, barWidth));
+                        path.Dispose();
                         g.FillRectangle(rectBrush, _visibleScreen.X + offsetX * _sectorXWidth, _visibleScreen.Bottom - barWidth * 2, _sectorXWidth, barWidth);
                         if (_sliderX.IsVisible(Parent.MouseLocation))
                         {
