@@ -747,6 +747,7 @@ namespace Cymeto.KnowledgeBlocks
 				pe.Graphics.FillRegion(innerBrush, r);
 				innerBrush.Dispose();
 			}
+			r.Dispose();
 			r = new Region(_rBlock);
 			r.Exclude(_rInnerBlock);
 			if (_blockBorderColor.MultipleColorsSelected || _blockBorderColor.MultipleTrasparencySelected)
@@ -776,6 +777,7 @@ namespace Cymeto.KnowledgeBlocks
 					joinBrush.Dispose();
 				}
 			}
+			r.Dispose();
 			//Sizers tekenen
 			_blockBorderWidthSizer.DrawSizer(pe.Graphics);
 			_blockWidthSizer.DrawSizer(pe.Graphics);
@@ -785,8 +787,10 @@ namespace Cymeto.KnowledgeBlocks
 			Pen pen = new Pen(Color.Black);
 			PathGradientBrush pathBrush = GetPathGradientBrush(Color.Orange, _textAnchorStart);
 			pe.Graphics.FillPath(pathBrush, _textAnchorStart);
+			pathBrush.Dispose();
 			pathBrush = GetPathGradientBrush(Color.Orange, _textAnchorCenter);
 			pe.Graphics.FillPath(pathBrush, _textAnchorCenter);
+			pathBrush.Dispose();
 			pathBrush = GetPathGradientBrush(Color.Orange, _textAnchorEnd);
 			pe.Graphics.FillPath(pathBrush, _textAnchorEnd);
 			pe.Graphics.DrawPath(pen, _textAnchorStart);
@@ -855,6 +859,7 @@ namespace Cymeto.KnowledgeBlocks
 				pe.Graphics.FillRegion(borderBrush, r);
 				borderBrush.Dispose();
 			}
+			r.Dispose();
 			//Sizers tekenen
 			_textBorderWidthSizer.DrawSizer(pe.Graphics);
 			_textHeightSizer.DrawSizer (pe.Graphics);
@@ -915,6 +920,7 @@ namespace Cymeto.KnowledgeBlocks
 				pe.Graphics.DrawString("abc", f, borderBrush, _stringFontRect, sf);
 				borderBrush.Dispose();
 			}
+			f.Dispose();
 			//Draw buttons for choosing back color, border color and fore color
 			pe.Graphics.DrawImage(_textBackColor.Image, _textBackColor.ButtonRectangle.Location);
 			pe.Graphics.DrawImage(_textBorderColor.Image, _textBorderColor.ButtonRectangle.Location);
@@ -923,15 +929,20 @@ namespace Cymeto.KnowledgeBlocks
 			pen = new Pen(Color.Black);
 			PathGradientBrush pathBrush = GetPathGradientBrush(Color.Red, _textAllignLeft);
 			pe.Graphics.FillPath(pathBrush, _textAllignLeft);
+			pathBrush.Dispose();
 			pathBrush = GetPathGradientBrush(Color.Red, _textAllignCenter);
 			pe.Graphics.FillPath(pathBrush, _textAllignCenter);
+			pathBrush.Dispose();
 			pathBrush = GetPathGradientBrush(Color.Red, _textAllignRight);
 			pe.Graphics.FillPath(pathBrush, _textAllignRight);
+			pathBrush.Dispose();
 
 			pathBrush = GetPathGradientBrush(Color.Red, _paraAllignTop);
 			pe.Graphics.FillPath(pathBrush, _paraAllignTop);
+			pathBrush.Dispose();
 			pathBrush = GetPathGradientBrush(Color.Red, _paraAllignCenter);
 			pe.Graphics.FillPath(pathBrush, _paraAllignCenter);
+			pathBrush.Dispose();
 			pathBrush = GetPathGradientBrush(Color.Red, _paraAllignBottom);
 			pe.Graphics.FillPath(pathBrush, _paraAllignBottom);
 
@@ -1368,7 +1379,7 @@ namespace Cymeto.KnowledgeBlocks
 						{
 							_blockBackColor.MultipleColorsSelected = true;
 						}
-						if (block.BackColor.A != _blockBackColor.Color.A) 
+						if (RoundTripAlpha(block.BackColor.A) != _blockBackColor.Color.A) 
 						{
 							_blockBackColor.MultipleTrasparencySelected = true;
 						}
@@ -1376,7 +1387,7 @@ namespace Cymeto.KnowledgeBlocks
 						{
 							_blockBorderColor.MultipleColorsSelected = true;
 						}
-						if (block.BorderColor.A != _blockBorderColor.Color.A)
+						if (RoundTripAlpha(block.BorderColor.A) != _blockBorderColor.Color.A)
 						{
 							_blockBorderColor.MultipleTrasparencySelected = true;
 						}
@@ -1394,7 +1405,7 @@ namespace Cymeto.KnowledgeBlocks
 								{
 									_blockJoinLineColor.MultipleColorsSelected = true;
 								}
-								if (block.JoinLineColor.A != _blockJoinLineColor.Color.A)
+								if (RoundTripAlpha(block.JoinLineColor.A) != _blockJoinLineColor.Color.A)
 								{
 									_blockJoinLineColor.MultipleTrasparencySelected = true;
 								}
@@ -1404,7 +1415,7 @@ namespace Cymeto.KnowledgeBlocks
 						{
 							_textBackColor.MultipleColorsSelected = true;
 						}
-						if (block.TextBackColor.A != _textBackColor.Color.A)
+						if (RoundTripAlpha(block.TextBackColor.A) != _textBackColor.Color.A)
 						{
 							_textBackColor.MultipleTrasparencySelected = true;
 						}
@@ -1412,7 +1423,7 @@ namespace Cymeto.KnowledgeBlocks
 						{
 							_textBorderColor.MultipleColorsSelected = true;
 						}
-						if (block.TextBorderColor.A != _textBorderColor.Color.A)
+						if (RoundTripAlpha(block.TextBorderColor.A) != _textBorderColor.Color.A)
 						{
 							_textBorderColor.MultipleTrasparencySelected = true;
 						}
@@ -1420,7 +1431,7 @@ namespace Cymeto.KnowledgeBlocks
 						{
 							_textForeColor.MultipleColorsSelected = true;
 						}
-						if (block.ForeColor.A != _textForeColor.Color.A)
+						if (RoundTripAlpha(block.ForeColor.A) != _textForeColor.Color.A)
 						{
 							_textForeColor.MultipleTrasparencySelected = true;
 						}
@@ -1583,6 +1594,10 @@ namespace Cymeto.KnowledgeBlocks
 			}
 			Invalidate();
 		}
+		private static int RoundTripAlpha(int alpha)
+		{
+			return 255 - Convert.ToByte((100 - Convert.ToInt32(alpha / 2.55)) * 2.55);
+		}
 		private void AddValueToSizer(Sizer sizer, float size)
 		{
 			if (sizer.Value != size)
@@ -1621,28 +1636,28 @@ namespace Cymeto.KnowledgeBlocks
 							break;
 						case BlockPropertiesEnum.TextPaddingTop :
 							block.TextBackPaddingTop = (int)sizer.Value;
-							if (_textPaddingEqual.CurrentState == CheckState.Checked)
+							if (_textPaddingEqual.CurrentState == CheckState.Checked && i == Blocks.Count - 1)
 							{
 								GetPaddingValues();
 							}
 							break;
 						case BlockPropertiesEnum.TextPaddingBottom :
 							block.TextBackPaddingBottom = (int)sizer.Value;
-							if (_textPaddingEqual.CurrentState == CheckState.Checked)
+							if (_textPaddingEqual.CurrentState == CheckState.Checked && i == Blocks.Count - 1)
 							{
 								GetPaddingValues();
 							}
 							break;
 						case BlockPropertiesEnum.TextPaddingLeft :
 							block.TextBackPaddingLeft = (int)sizer.Value;
-							if (_textPaddingEqual.CurrentState == CheckState.Checked)
+							if (_textPaddingEqual.CurrentState == CheckState.Checked && i == Blocks.Count - 1)
 							{
 								GetPaddingValues();
 							}
 							break;
 						case BlockPropertiesEnum.TextPaddingRight :
 							block.TextBackPaddingRight = (int)sizer.Value;
-							if (_textPaddingEqual.CurrentState == CheckState.Checked)
+							if (_textPaddingEqual.CurrentState == CheckState.Checked && i == Blocks.Count - 1)
 							{
 								GetPaddingValues();
 							}
