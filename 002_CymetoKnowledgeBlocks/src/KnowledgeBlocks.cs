@@ -1067,8 +1067,24 @@ namespace Cymeto.KnowledgeBlocks
                         }
                         break;
                     case ValueTypeEnum.Boolean:
-                        bool b1 = Convert.ToBoolean(value.Result);
-                        bool b2 = Convert.ToBoolean(this[i].Result);
+                        bool b1;
+                        try
+                        {
+                            b1 = Convert.ToBoolean(value.Result);
+                        }
+                        catch
+                        {
+                            b1 = false;
+                        }
+                        bool b2;
+                        try
+                        {
+                            b2 = Convert.ToBoolean(this[i].Result);
+                        }
+                        catch
+                        {
+                            b2 = false;
+                        }
                         switch(_sortOrder)
                         {
                             case SortEnum.none:
@@ -1555,7 +1571,7 @@ namespace Cymeto.KnowledgeBlocks
                     }
                     else
                     {
-                        List.Insert(appendIndex + 1, value);
+                        List.Insert(appendIndex, value);
                     }
                 }
         }
