@@ -335,8 +335,14 @@ namespace Cymeto.KnowledgeBlocks
             IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
             Stream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write,
                         FileShare.None);
-            formatter.Serialize(stream, saveStruct);
-            stream.Close();
+            try
+            {
+                formatter.Serialize(stream, saveStruct);
+            }
+            finally
+            {
+                stream.Close();
+            }
             this._fileName = fileName;
             this._savedToDisk = true;
             this.ChangesSaved = true;
@@ -348,8 +354,14 @@ namespace Cymeto.KnowledgeBlocks
             IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
             Stream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read,
                         FileShare.Read);
-            saveStruct = (SaveStruct)(formatter.Deserialize(stream));
-            stream.Close();
+            try
+            {
+                saveStruct = (SaveStruct)(formatter.Deserialize(stream));
+            }
+            finally
+            {
+                stream.Close();
+            }
             
             this.CheckAndCorrectDalSource(saveStruct.dals);
             this.Dals = saveStruct.dals;
@@ -463,6 +475,7 @@ namespace Cymeto.KnowledgeBlocks
                         DS_OLEDB ds = new DS_OLEDB();
                         ds.DAL = (DALOleDBACCESS)dals[i];
                         DialogResult dr = ds.ShowDialog();
+                        ds.Dispose();
                         if (dr != DialogResult.OK)
                         {
                             allFixed = false;
@@ -473,6 +486,7 @@ namespace Cymeto.KnowledgeBlocks
                         DS_SQL ds = new DS_SQL();
                         ds.DAL = (DALMSSqlDB)dals[i];
                         DialogResult dr = ds.ShowDialog();
+                        ds.Dispose();
                         if (dr != DialogResult.OK)
                         {
                             allFixed = false;
@@ -483,6 +497,7 @@ namespace Cymeto.KnowledgeBlocks
                         DS_OLEDBEXCEL ds = new DS_OLEDBEXCEL();
                         ds.DAL = (DALOleDBEXCEL)dals[i];
                         DialogResult dr = ds.ShowDialog();
+                        ds.Dispose();
                         if (dr != DialogResult.OK)
                         {
                             allFixed = false;
@@ -493,6 +508,7 @@ namespace Cymeto.KnowledgeBlocks
                         DS_OLEDBTXT ds = new DS_OLEDBTXT();
                         ds.DAL = (DALOleDBTXT)dals[i];
                         DialogResult dr = ds.ShowDialog();
+                        ds.Dispose();
                         if (dr != DialogResult.OK)
                         {
                             allFixed = false;
