@@ -332,6 +332,11 @@ namespace Cymeto.KnowledgeBlocks
 					}
 					else
 					{
+						KnowledgeControl oldNext = (KnowledgeControl)_nextBlocks[0];
+						oldNext.InvalidatePreviousBlocks(false);
+						oldNext._previousBlocks.Remove(this);
+						oldNext.NumberOfLanes = oldNext._previousBlocks.Count;
+						oldNext.IsPathValid = false;
 						_nextBlocks[0] = value; // this replaces the current next block with the new one.
 					}
 
@@ -575,11 +580,11 @@ namespace Cymeto.KnowledgeBlocks
 				{
 					if (!_inheritBackColor)
 					{
-						g.FillPath(new SolidBrush(this.BackColor), _lanesPath[i]);
+						using (SolidBrush laneBrush = new SolidBrush(this.BackColor)) { g.FillPath(laneBrush, _lanesPath[i]); }
 					}
 					else
 					{
-						g.FillPath(new SolidBrush(colors[i]), _lanesPath[i]);
+						using (SolidBrush laneBrush = new SolidBrush(colors[i])) { g.FillPath(laneBrush, _lanesPath[i]); }
 					}
 				}
             }
@@ -675,34 +680,45 @@ namespace Cymeto.KnowledgeBlocks
                 g.FillPath(brush, _textRotatePointPath);
                 g.DrawPath(whitePen, _textRotatePointPath);
 
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.LightBlue, _textResizeNorth);
                 g.FillPath(brush, _textResizeNorth);
 
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.LightBlue, _textResizeWest);
                 g.FillPath(brush, _textResizeWest);
 
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.LightBlue, _textResizeEast);
                 g.FillPath(brush, _textResizeEast);
 
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.LightBlue, _textResizeSouth);
                 g.FillPath(brush, _textResizeSouth);
 
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.LightBlue, _textResizeNorthEast);
                 g.FillPath(brush, _textResizeNorthEast);
 
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.LightBlue, _textResizeNorthWest);
                 g.FillPath(brush, _textResizeNorthWest);
 
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.LightBlue, _textResizeSouthEast);
                 g.FillPath(brush, _textResizeSouthEast);
 
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.LightBlue, _textResizeSouthWest);
                 g.FillPath(brush, _textResizeSouthWest);
 
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.LightBlue, _dragBodyStart);
                 g.DrawPath(whitePen, _dragBodyStart);
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.LightBlue, _dragBodyCenter);
                 g.DrawPath(whitePen, _dragBodyCenter);
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.LightBlue, _dragBodyEnd);
                 g.DrawPath(whitePen, _dragBodyEnd);
 
@@ -715,17 +731,22 @@ namespace Cymeto.KnowledgeBlocks
                 g.DrawPath(whitePen, _textResizeSouthEast);
                 g.DrawPath(whitePen, _textResizeSouthWest);
 
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.Red, _dragBodyStart);
                 g.FillPath(brush, _dragBodyStart);
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.Yellow, _dragBodyCenter);
                 g.FillPath(brush, _dragBodyCenter);
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.LightGreen, _dragBodyEnd);
                 g.FillPath(brush, _dragBodyEnd);
 
                 g.DrawPath(whitePen, _resizePath1);
                 g.DrawPath(whitePen, _resizePath2);
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.Orange, _resizePath1);
                 g.FillPath(brush, _resizePath1);
+                brush.Dispose();
                 brush = GetPathGradientBrush(Color.Orange, _resizePath2);
                 g.FillPath(brush, _resizePath2);
                 whitePen.Dispose();
@@ -1110,6 +1131,7 @@ namespace Cymeto.KnowledgeBlocks
 				_bodyPath.AddCurve(curvePoints, _curveTension);
 				curvePoints = new PointF[] { _startPoints[_startPoints.Count - 1], _centerPoints[_centerPoints.Count - 1], _endPoints[_endPoints.Count - 1] };
 				_bodyPath.AddCurve(curvePoints, _curveTension);
+				for (int k = 0; k < _lanesPath.Count; k++) { _lanesPath[k].Dispose(); }
 				_lanesPath.Clear();
 				for (int i = 0; i < _startPoints.Count - 1; i++)
 				{
@@ -1146,6 +1168,7 @@ namespace Cymeto.KnowledgeBlocks
 					_bodyPath.AddCurve(curvePoints, _curveTension);
 				}
 
+				for (int k = 0; k < _lanesPath.Count; k++) { _lanesPath[k].Dispose(); }
 				_lanesPath.Clear();
 				for (int i = 0; i < _startPoints.Count - 1; i++)
 				{
