@@ -23,6 +23,14 @@ namespace Cymeto.KnowledgeBlocks
         #region Dispose
         protected override void Dispose(bool disposing)
         {
+            if (disposing && _library != null)
+            {
+                DBTableAddedTriggerActive = false;
+                for (int i = 0; i < _library.Tables.Count; i++)
+                {
+                    RemoveTableHandlers(_library.Tables[i]);
+                }
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
@@ -107,6 +115,10 @@ namespace Cymeto.KnowledgeBlocks
                 if (_library != null)
                 {
                     DBTableAddedTriggerActive = false;
+                    for (int i = 0; i < _library.Tables.Count; i++)
+                    {
+                        RemoveTableHandlers(_library.Tables[i]);
+                    }
                     _libraryTree.Nodes.Clear();
                 }
                 _library = value;
@@ -167,6 +179,7 @@ namespace Cymeto.KnowledgeBlocks
         private void DBTableDeletedFromLibrary(object sender, EventArgs e)
         {
             DBTable deletedTable = (DBTable)sender;
+            RemoveTableHandlers(deletedTable);
             ControlTreeNode dbNode = GetDBNode(deletedTable.Provider);
             if (dbNode != null)
             {
@@ -332,6 +345,13 @@ namespace Cymeto.KnowledgeBlocks
             table.ColumnUseInAnalysisChanged += new EventHandler(ColumnUseInAnalysisChanged);
             table.ColumnAdded += new EventHandler(table_ColumnAdded);
             table.ColumnDeleted += new EventHandler(table_ColumnDeleted);
+        }
+
+        private void RemoveTableHandlers(DBTable table)
+        {
+            table.ColumnUseInAnalysisChanged -= new EventHandler(ColumnUseInAnalysisChanged);
+            table.ColumnAdded -= new EventHandler(table_ColumnAdded);
+            table.ColumnDeleted -= new EventHandler(table_ColumnDeleted);
         }
 
         private void table_ColumnDeleted(object sender, EventArgs e)
