@@ -271,8 +271,11 @@ namespace Cymeto.KnowledgeBlocks
 
 		private void LibraryDesignerForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
-			e.Cancel = true;
-			this.Hide();
+			if (e.CloseReason == System.Windows.Forms.CloseReason.UserClosing)
+			{
+				e.Cancel = true;
+				this.Hide();
+			}
 		}
 
 		private void addRelationship_Click(object sender, System.EventArgs e)
@@ -320,7 +323,7 @@ namespace Cymeto.KnowledgeBlocks
 
          private void comboBoxScaleFactor_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if ((e.KeyChar < '0') || (e.KeyChar > '9'))
+            if (((e.KeyChar < '0') || (e.KeyChar > '9')) && (e.KeyChar != '\b'))
             {
                 e.Handled = true;
             }
@@ -355,7 +358,12 @@ namespace Cymeto.KnowledgeBlocks
                 if (this.comboBoxScaleFactor.Text != "fit to screen")
                 {
                     string str = this.comboBoxScaleFactor.Text.Replace("%", "");
-                    float num = (float)Convert.ToDecimal(str);
+                    decimal value;
+                    if (!decimal.TryParse(str, out value))
+                    {
+                        return;
+                    }
+                    float num = (float)value;
                     this.libraryDesignerPanel1.ChangeScaleFactor(false, num / 100f);
                 }
                 else
