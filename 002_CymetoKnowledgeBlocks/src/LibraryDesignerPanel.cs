@@ -216,7 +216,7 @@ namespace Cymeto.KnowledgeBlocks
                 {
                     if (CymetoControls[i].GetType() == typeof(TableControl))
                     {
-                        if(((TableControl)CymetoControls[i]).RelationControls.Contains(tmpRC))
+                        while(((TableControl)CymetoControls[i]).RelationControls.Contains(tmpRC))
                         {
                             ((TableControl)CymetoControls[i]).RelationControls.Remove(tmpRC);
                         }
