@@ -157,6 +157,7 @@ namespace Cymeto.KnowledgeBlocks
                 if (drs == DialogResult.Cancel)
                 {
                     e.Cancel = true;
+                    return;
                 }
             }
 
@@ -413,7 +414,7 @@ namespace Cymeto.KnowledgeBlocks
 
         private void comboBoxScaleFactor_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar < '0' || e.KeyChar > '9')
+            if ((e.KeyChar < '0' || e.KeyChar > '9') && e.KeyChar != '\b')
             {
                 e.Handled = true;
             }
@@ -451,6 +452,10 @@ namespace Cymeto.KnowledgeBlocks
                 if (comboBoxScaleFactor.Text != "fit to screen")
                 {
                     string sp = comboBoxScaleFactor.Text.Replace("%", "");
+                    if (sp.Trim().Length == 0)
+                    {
+                        return;
+                    }
                     float scaleFactor = (float)Convert.ToDecimal(sp) / 100;
                     knowledgeControlPanel.ChangeScaleFactor(false, scaleFactor);
                 }
