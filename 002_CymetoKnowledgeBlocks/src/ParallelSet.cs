@@ -516,10 +516,9 @@ namespace Cymeto.KnowledgeBlocks
 					fl.Alignment = StringAlignment.Center;
 					fl.LineAlignment = StringAlignment.Center;
 					g.DrawString("<<Update required!>>",Font,sb,rf,fl);
+					fl.Dispose();
 				}
 
-				sb.Dispose();
-				p.Dispose();
 				if (_movingParallelDimensionIndex > -1 && _dropParallelDimensionAtIndex > -1)
 				{
 					SolidBrush orange = new SolidBrush(Color.Orange);
@@ -592,6 +591,9 @@ namespace Cymeto.KnowledgeBlocks
 					brush.Dispose();
 				}
 			}
+			sb.Dispose();
+			p.Dispose();
+			bm.Dispose();
 		}
 
 		public RectangleF GetParallelSetBoundsWithTextPadding(Graphics g)
@@ -1236,6 +1238,7 @@ namespace Cymeto.KnowledgeBlocks
 			Matrix matrix = new Matrix();
 			matrix.RotateAt(-_parentKnowledgeControl._textRotation,_parentKnowledgeControl._textStartPoint);
 			matrix.TransformPoints(points);
+			matrix.Dispose();
 			return points[0];
 		}
 		#endregion
