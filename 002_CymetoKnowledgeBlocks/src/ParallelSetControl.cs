@@ -268,11 +268,12 @@ namespace Cymeto.KnowledgeBlocks
         /// <param name="g">The graphics object to draw on</param>
         internal override void DrawBlock(Graphics g)
         {
+            Pen bPen = null;
             try
             {
                 base.DrawBlock(g);
                 PenCollection lanes = GetBlockLanesPens(1);
-                Pen bPen = new Pen(BorderColor);
+                bPen = new Pen(BorderColor);
                 bPen.LineJoin = LineJoin.Round;
                 bPen.Width = BorderWidth;
                 bPen.EndCap = LineCap.Round;
@@ -334,11 +335,15 @@ namespace Cymeto.KnowledgeBlocks
                     }
                 }
                 lanes.Clear();
-                bPen.Dispose();
             }
             catch (Exception)
             {
                 IsPathValid = false;
+            }
+            finally
+            {
+                if (bPen != null)
+                    bPen.Dispose();
             }
         }
 
@@ -406,6 +411,9 @@ namespace Cymeto.KnowledgeBlocks
             //dispose objects
             bsb.Dispose();
             bpen.Dispose();
+            textRotation.Dispose();
+            prevTransform.Dispose();
+            textTransform.Dispose();
         }
         
         #endregion
