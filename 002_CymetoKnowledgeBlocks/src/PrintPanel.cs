@@ -189,6 +189,7 @@ namespace Cymeto.KnowledgeBlocks
                                       _cymetoPrintDocument.ScalePagesFactor);
             e.Graphics.TranslateTransform(-printStartX, -printStartY);
             e.Graphics.Clip = currentRegion;
+            currentRegion.Dispose();
             // Every control is painted on every page; the clip keeps only the part inside the
             // current slice.
             for (int i = 0; i < _parent.CymetoControls.Count; i++)
@@ -196,16 +197,16 @@ namespace Cymeto.KnowledgeBlocks
                     _parent.CymetoControls[i].Paint(e.Graphics);
             }
             // Moves across to the next column while this slice's right edge is short of the
-            // CymetoControlsRealBounds width.
-            if (printStartX + e.MarginBounds.Width / _cymetoPrintDocument.ScalePagesFactor < _parent.CymetoControlsRealBounds.Width)
+            // CymetoControlsRealBounds right edge.
+            if (printStartX + e.MarginBounds.Width / _cymetoPrintDocument.ScalePagesFactor < _parent.CymetoControlsRealBounds.X + _parent.CymetoControlsRealBounds.Width)
             {
                 printStartX += (int)(e.MarginBounds.Width / _cymetoPrintDocument.ScalePagesFactor);
                 e.HasMorePages = true;
                 return;
             }
-            else if (printStartY + e.MarginBounds.Height / _cymetoPrintDocument.ScalePagesFactor < _parent.CymetoControlsRealBounds.Height)
+            else if (printStartY + e.MarginBounds.Height / _cymetoPrintDocument.ScalePagesFactor < _parent.CymetoControlsRealBounds.Y + _parent.CymetoControlsRealBounds.Height)
             {
-                printStartX = 0;
+                printStartX = (int)_parent.CymetoControlsRealBounds.X;
                 printStartY += (int)(e.MarginBounds.Height / _cymetoPrintDocument.ScalePagesFactor);
                 e.HasMorePages = true;
                 return;
