@@ -116,7 +116,7 @@ namespace Cymeto.KnowledgeBlocks
             g.DrawLine(pen, firstPoint, secondPoint);
             pen.Dispose();
 
-            SolidBrush solidBrush = new SolidBrush(Color.Red);
+            SolidBrush solidBrush;
             if (_relation.IsActive == true)
                 solidBrush = new SolidBrush(Color.Red);
             else
@@ -160,6 +160,7 @@ namespace Cymeto.KnowledgeBlocks
             g.FillRectangle(background, _changeRelationType.X, _changeRelationType.Y, _changeRelationType.Width, _changeRelationType.Height);
             background.Dispose();
             g.DrawString(text, this.Font, solidBrush, middlePoint, stringFormat);
+            stringFormat.Dispose();
             solidBrush.Dispose();            
         }
 
@@ -191,6 +192,7 @@ namespace Cymeto.KnowledgeBlocks
             Pen arrowPen = new Pen(SelectedBorderColor);
             g.DrawRectangle(arrowPen, _changeRelationType.X, _changeRelationType.Y, _changeRelationType.Width, _changeRelationType.Height);
             arrowPen.Dispose();
+            stringFormat.Dispose();
         }
 
     }
