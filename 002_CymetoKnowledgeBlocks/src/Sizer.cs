@@ -332,6 +332,14 @@ namespace Cymeto.KnowledgeBlocks
 					this.FireValueChanged();
 				}
 			}
+			catch (FormatException)
+			{
+				_keyPressedInTextBox = false;
+			}
+			catch (OverflowException)
+			{
+				_keyPressedInTextBox = false;
+			}
 			catch (Exception ex) 
 			{
 				throw ex;
