@@ -227,6 +227,7 @@ namespace Cymeto.KnowledgeBlocks
 
                 Font boldFont = new Font(Font, FontStyle.Bold);
                 SizeF headerSizeF = g.MeasureString(_table.TableCaption, boldFont);
+                boldFont.Dispose();
 
                 _headerRectangle.Location = Location;
                 _headerRectangle.Width = Width;
@@ -336,6 +337,7 @@ namespace Cymeto.KnowledgeBlocks
             graphicsPath.AddRectangle(path);
 
             PathGradientBrush pServerGradient = new PathGradientBrush(graphicsPath);
+            graphicsPath.Dispose();
             pServerGradient.CenterColor = Color.White;
             pServerGradient.CenterPoint = new PointF(
                     path.X + path.Width / 4,
@@ -378,7 +380,8 @@ namespace Cymeto.KnowledgeBlocks
             Point l = Location;
             RectangleF headerInnerRectangle = new RectangleF((l.X + this._headerInnerPadding.Left), (Location.Y + this._headerInnerPadding.Top), _headerRectangle.Width - this._headerInnerPadding.Horizontal, _headerRectangle.Height - this._headerInnerPadding.Vertical);
 
-            g.DrawString(_table.TableCaption, new Font(Font, FontStyle.Bold), solidBrush, headerInnerRectangle, stringFormat);
+            using (Font boldFont = new Font(Font, FontStyle.Bold))
+                g.DrawString(_table.TableCaption, boldFont, solidBrush, headerInnerRectangle, stringFormat);
 
             Image expandImage = KnowledgeBlocks.Properties.Resources.Expand;
             ((Bitmap)expandImage).MakeTransparent(Color.White);
@@ -411,6 +414,7 @@ namespace Cymeto.KnowledgeBlocks
                 _columnsExpColRectangle.Height - _textInnerPadding.Vertical);
             g.DrawString("Columns", Font, solidBrush, columnsInnerRectangle, stringFormat);
             solidBrush.Dispose();
+            stringFormat.Dispose();
 
             PaintColumns(g);
 
@@ -432,6 +436,7 @@ namespace Cymeto.KnowledgeBlocks
 
             pServerGradient = GetPathGradientBrush(Color.LightSkyBlue, _resizeLeft);
             g.FillRectangle(pServerGradient, _resizeLeft);
+            pServerGradient.Dispose();
 
             pServerGradient = GetPathGradientBrush(Color.LightSkyBlue, _resizeRight);
             g.FillRectangle(pServerGradient, _resizeRight);
@@ -461,6 +466,7 @@ namespace Cymeto.KnowledgeBlocks
                 }
 
                 solidBrush.Dispose();
+                stringFormat.Dispose();
             }
         }
 
@@ -480,6 +486,8 @@ namespace Cymeto.KnowledgeBlocks
                 for (int i = 0; i < _relationControls.Count; i++)
                 {
                     RelationControl relationControl = (RelationControl)_relationControls[i];
+                    solidBrush.Dispose();
+                    pen.Dispose();
                     if (relationControl.Relation.IsActive == true)
                     {
                         solidBrush = new SolidBrush(ForeColor);
@@ -523,6 +531,7 @@ namespace Cymeto.KnowledgeBlocks
                 }
                 solidBrush.Dispose();
                 pen.Dispose();
+                stringFormat.Dispose();
             }
         }
 
