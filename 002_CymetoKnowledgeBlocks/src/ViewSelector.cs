@@ -154,7 +154,7 @@ namespace Cymeto.KnowledgeBlocks {
         private void ParentMouseWheel(object sender, MouseEventArgs e) {
             if (_parent.IsManipulatingCymetoControl) return;
             if (_isSettingViewRegion) {
-                float Delta = e.Delta / 120;
+                float Delta = e.Delta / 120f;
                 ResizeViewRectangle(Delta);
                 _parent.Invalidate();
                 SetCursor();
@@ -225,6 +225,7 @@ namespace Cymeto.KnowledgeBlocks {
 
             SolidBrush unselectedBrush = new SolidBrush(Color.FromArgb(_unselectedTransparancy, _unselectedColor));
             g.FillPath(unselectedBrush, p);
+            p.Dispose();
             SolidBrush selectedBrush = new SolidBrush(_selectedColor);
             g.FillRectangle(selectedBrush, _selectRectangle.X, _selectRectangle.Y, _selectRectangle.Width, _selectRectangle.Height);
             selectedBrush.Dispose();
@@ -235,10 +236,13 @@ namespace Cymeto.KnowledgeBlocks {
 
             PathGradientBrush pgb = GetPathGradientBrush(_resizeHandleColor, _topLeft);
             g.FillPath(pgb, _topLeft);
+            pgb.Dispose();
             pgb = GetPathGradientBrush(_resizeHandleColor, _topRight);
             g.FillPath(pgb, _topRight);
+            pgb.Dispose();
             pgb = GetPathGradientBrush(_resizeHandleColor, _bottomLeft);
             g.FillPath(pgb, _bottomLeft);
+            pgb.Dispose();
             pgb = GetPathGradientBrush(_resizeHandleColor, _bottomRight);
             g.FillPath(pgb, _bottomRight);
             g.DrawPath(resizeHandle, _topLeft);
@@ -259,6 +263,7 @@ namespace Cymeto.KnowledgeBlocks {
             sb.Dispose();
             resizeHandle.Dispose();
             pgb.Dispose();
+            font.Dispose();
         }
 
         public void ChangeToSetViewRegionMode() {
