@@ -532,6 +532,7 @@ namespace Cymeto.KnowledgeBlocks
         /// </summary>
         private void bOK_Click(object sender, EventArgs e)
         {
+            string previousDataSource = null;
             try
             {
                 Cursor.Current = Cursors.WaitCursor;
@@ -552,6 +553,7 @@ namespace Cymeto.KnowledgeBlocks
                         _dal = new DALODBC(DataSource, DsnType, UserID, Password, SavePassword);
                     else
                     {
+                        previousDataSource = _dal.DataSource;
                         _dal.DataSource = DataSource;
                         _dal.Password = "";
                         _dal.SavePassword = false;
@@ -568,6 +570,8 @@ namespace Cymeto.KnowledgeBlocks
             {
                 Cursor.Current = Cursors.Default;
                 MessageBox.Show(ex.Message, "Error!");
+                if (previousDataSource != null)
+                    _dal.DataSource = previousDataSource;
                 this.DialogResult = DialogResult.Abort;
             }
         }

@@ -333,6 +333,7 @@ namespace Cymeto.KnowledgeBlocks
         /// </summary>
         private void bOK_Click(object sender, EventArgs e)
         {
+            DALOleDBTXT previous = null;
             try
             {
                 Cursor.Current = Cursors.WaitCursor;
@@ -351,6 +352,7 @@ namespace Cymeto.KnowledgeBlocks
                     }
                     else
                     {
+                        previous = new DALOleDBTXT(this._dal.DataSource, this._dal.FirstRowContainsHeaders);
                         this._dal.DataSource = this.DataSource;
                         this._dal.FirstRowContainsHeaders = this.FirstRowContainsHeaders;
                     }
@@ -359,6 +361,7 @@ namespace Cymeto.KnowledgeBlocks
                     // the caller can read DAL.
                     if (!this._dal.OpenConnection(true))
                     {
+                        RestoreDal(previous);
                         this.DialogResult = DialogResult.Abort;
                     }
                 }
@@ -368,8 +371,17 @@ namespace Cymeto.KnowledgeBlocks
             {
                 Cursor.Current = Cursors.Default;
                 MessageBox.Show(dr.Message, "Error!");
+                RestoreDal(previous);
                 this.DialogResult = DialogResult.Abort;
             }
+        }
+
+        private void RestoreDal(DALOleDBTXT previous)
+        {
+            if (previous == null)
+                return;
+            this._dal.DataSource = previous.DataSource;
+            this._dal.FirstRowContainsHeaders = previous.FirstRowContainsHeaders;
         }
         #endregion
 

@@ -527,6 +527,7 @@ namespace Cymeto.KnowledgeBlocks
         /// </summary>
         private void bOK_Click(object sender, EventArgs e)
         {
+            DALMSSqlDB previous = null;
             try
             {
                 // DataSource is read once because, for a file connection, each read enumerates the
@@ -582,6 +583,7 @@ namespace Cymeto.KnowledgeBlocks
                     }
                     else
                     {
+                        previous = new DALMSSqlDB(_dal.ConnectionType, _dal.DataSource, _dal.InitialCatalog, _dal.IntegratedSecurity, _dal.UserID, _dal._passwordNotSaved, _dal.SavePassword);
                         _dal.ConnectionType = (SQLConnectionTypeEnum)connectionType.SelectedValue;
                         _dal.DataSource = source;
                         _dal.InitialCatalog = InitialCatalog;
@@ -593,6 +595,7 @@ namespace Cymeto.KnowledgeBlocks
                     // A failed open also keeps the dialog open through the Abort result.
                     if (!_dal.OpenConnection(true))
                     {
+                        RestoreDal(previous);
                         this.DialogResult = DialogResult.Abort;
                     }
                     Cursor.Current = Cursors.Default;
@@ -602,8 +605,22 @@ namespace Cymeto.KnowledgeBlocks
             {
                 Cursor.Current = Cursors.Default;
                 MessageBox.Show(ex.Message, "Error!");
+                RestoreDal(previous);
                 this.DialogResult = DialogResult.Abort;
             }
+        }
+
+        private void RestoreDal(DALMSSqlDB previous)
+        {
+            if (previous == null)
+                return;
+            _dal.ConnectionType = previous.ConnectionType;
+            _dal.DataSource = previous.DataSource;
+            _dal.InitialCatalog = previous.InitialCatalog;
+            _dal.IntegratedSecurity = previous.IntegratedSecurity;
+            _dal.UserID = previous.UserID;
+            _dal.Password = previous._passwordNotSaved;
+            _dal.SavePassword = previous.SavePassword;
         }
 
         /// <summary>
