@@ -51,6 +51,8 @@ namespace Cymeto.KnowledgeBlocks
 
         private void AboutKB_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing)
+                return;
             e.Cancel = true;
             Hide();
         }

@@ -29,6 +29,8 @@ namespace Cymeto.KnowledgeBlocks
 
         private void MessageForm_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing)
+                return;
             e.Cancel = true;
             Hide();
         }
