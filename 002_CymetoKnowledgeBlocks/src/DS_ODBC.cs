@@ -217,6 +217,7 @@ namespace Cymeto.KnowledgeBlocks
                 if (_dal == null)
                 {
                     rbUser.Checked = true;
+                    fileDSN.Text = "";
                     return;
                 }
 

@@ -430,6 +430,8 @@ namespace Cymeto.KnowledgeBlocks
                     connectionType.SelectedItem = SQLConnectionTypeEnum.SQLServer;
                     serverName.SelectedIndex = -1;
                     databaseName.SelectedIndex = -1;
+                    serverName.Text = "";
+                    databaseName.Text = "";
                     fileName.Text = "";
                     rbWinAuth.Checked = true;
                     password.Text = "";
