@@ -242,6 +242,9 @@ namespace Cymeto.KnowledgeBlocks
 			g.Transform = transform;
 			textBackground.Dispose();
 			borderPen.Dispose();
+			m.Dispose();
+			transform.Dispose();
+			m2.Dispose();
 		}
 
 		public void UpdateResults()

@@ -666,6 +666,9 @@ namespace Cymeto.KnowledgeBlocks
             sbFillColor.Dispose();
             sbForeBrush.Dispose();
             penBorder.Dispose();
+            m.Dispose();
+            mx.Dispose();
+            mt.Dispose();
         }
 
         public override void PaintSelectionPaths(Graphics g, int numberOfControlsSelected)

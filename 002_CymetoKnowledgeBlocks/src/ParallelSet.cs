@@ -608,6 +608,7 @@ namespace Cymeto.KnowledgeBlocks
 				sf.Alignment = StringAlignment.Center;
 				sf.LineAlignment = StringAlignment.Center;
 				SizeF sfs = g.MeasureString(_title,Font,(int) _minGraphRectangle.Width,sf);
+				sf.Dispose();
 				_headerHeight += sfs.Height;
 				_minGraphRectangle.Height = _parentKnowledgeControl.TextBackPadding.Vertical + _headerHeight + _parallelDimensionHeight * (_parallelDimensions.Count + (_parallelDimensions.Count - 1) * 3);
 				_headerTitleRectangle = new RectangleF();

@@ -406,6 +406,8 @@ namespace Cymeto.KnowledgeBlocks
                 g.DrawImage(collapseImage, _columnsExpColRectangle.Location);
             else
                 g.DrawImage(expandImage, _columnsExpColRectangle.Location);
+            expandImage.Dispose();
+            collapseImage.Dispose();
 
             RectangleF columnsInnerRectangle = new RectangleF(
                 _columnsExpColRectangle.X + 16 + _textInnerPadding.Left,
@@ -600,6 +602,7 @@ namespace Cymeto.KnowledgeBlocks
 
             ((Bitmap)image).MakeTransparent(Color.White);
             g.DrawImage(image, layoutRectangle.X, layoutRectangle.Y);
+            image.Dispose();
             RectangleF innerRectangle = new RectangleF(layoutRectangle.X + 16,
                 layoutRectangle.Y,
                 layoutRectangle.Width - 16,
