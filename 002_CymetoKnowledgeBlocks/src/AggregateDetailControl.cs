@@ -117,14 +117,13 @@ namespace Cymeto.KnowledgeBlocks
 
 		internal override void DrawBlock(Graphics g)
 		{
+			Pen p = null;
+			PenCollection pens = null;
 			try {
 				base.DrawBlock(g);
 
-				PenCollection pens;
-
 				pens = GetBlockLanesPens(1);
 
-				Pen p;
 				p = new Pen(this.BorderColor);
 				p.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
 				p.Width = this.BorderWidth;
@@ -171,11 +170,16 @@ namespace Cymeto.KnowledgeBlocks
 						g.DrawCurve(pens[i - 1], pnts, _curveTension);
 					}
 				}
-
-				pens.Clear();
-				p.Dispose();
 			} catch (Exception ex) {
 				this.IsPathValid = false;
+			} finally {
+				if (pens != null) {
+					for (int i = 0; i < pens.Count; i++) {
+						pens[i].Dispose();
+					}
+					pens.Clear();
+				}
+				if (p != null) p.Dispose();
 			}
 		}
 

@@ -334,6 +334,10 @@ namespace Cymeto.KnowledgeBlocks
                         g.DrawCurve(lanes[j - 1], fourPoints, _curveTension);
                     }
                 }
+                for (int j = 0; j < lanes.Count; j++)
+                {
+                    lanes[j].Dispose();
+                }
                 lanes.Clear();
             }
             catch (Exception)
