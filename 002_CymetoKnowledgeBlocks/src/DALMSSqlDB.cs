@@ -147,6 +147,7 @@ namespace Cymeto.KnowledgeBlocks
                         DS_Login login = new DS_Login();
                         login.Dal = this;
                         DialogResult result = login.ShowDialog();
+                        login.Dispose();
                         if (result == DialogResult.OK)
                 
                         {

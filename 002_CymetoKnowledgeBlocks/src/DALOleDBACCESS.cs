@@ -145,6 +145,7 @@ namespace Cymeto.KnowledgeBlocks
                         DS_Login prompt = new DS_Login();
                         prompt.Dal = this;
                         System.Windows.Forms.DialogResult result = prompt.ShowDialog();
+                        prompt.Dispose();
                         if (result.Equals(System.Windows.Forms.DialogResult.OK))
                         {
                             return this.OpenConnection(true);
