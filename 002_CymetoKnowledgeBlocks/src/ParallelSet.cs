@@ -68,7 +68,7 @@ namespace Cymeto.KnowledgeBlocks
 			get { return _parentKnowledgeControl; }
 			set
 			{
-				if (_parentKnowledgeControl != null && value == null)
+				if (_parentKnowledgeControl != null)
 					{
 						_parentKnowledgeControl.MouseMove -= new MouseEventHandler(ParentKnowledgeControl_MouseMove);
 						_parentKnowledgeControl.MouseLeave -= new MouseEventHandler(ParentKnowledgeControl_MouseLeave);
