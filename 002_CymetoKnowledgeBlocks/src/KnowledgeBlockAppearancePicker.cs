@@ -921,6 +921,7 @@ namespace Cymeto.KnowledgeBlocks
 				borderBrush.Dispose();
 			}
 			f.Dispose();
+			sf.Dispose();
 			//Draw buttons for choosing back color, border color and fore color
 			pe.Graphics.DrawImage(_textBackColor.Image, _textBackColor.ButtonRectangle.Location);
 			pe.Graphics.DrawImage(_textBorderColor.Image, _textBorderColor.ButtonRectangle.Location);
@@ -1726,8 +1727,15 @@ namespace Cymeto.KnowledgeBlocks
 					{
 						style |= FontStyle.Strikeout;
 					}
-					font = new Font(font.FontFamily, font.Size, style);
-					block.Font = font;
+					try
+					{
+						font = new Font(font.FontFamily, font.Size, style);
+						block.Font = font;
+					}
+					catch (ArgumentException)
+					{
+						// A block whose font family lacks the chosen style keeps its font.
+					}
 				}
 			}
 		}

@@ -666,6 +666,7 @@ namespace Cymeto.KnowledgeBlocks
             sbFillColor.Dispose();
             sbForeBrush.Dispose();
             penBorder.Dispose();
+            strFormat.Dispose();
             m.Dispose();
             mx.Dispose();
             mt.Dispose();
