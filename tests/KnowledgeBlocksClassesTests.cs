@@ -232,5 +232,48 @@ namespace Cymeto.Tests
 			}
 			File.Delete(file);
 		}
+
+		[Fact]
+		public void RelationsOverOtherColumnCountsAreNotSimilar()
+		{
+			DBLibrary library = new DBLibrary();
+			DBTable parent = Table(library, "P"), child = Table(library, "C");
+			Column(parent, "Id2", ValueTypeEnum.Integer);
+			Column(child, "Id2", ValueTypeEnum.Integer);
+			DBRelation single = new DBRelation(), composite = new DBRelation();
+			single.ParentColumns.Add(parent.Columns[0]);
+			single.ChildColumns.Add(child.Columns[0]);
+			composite.ParentColumns.AddRange(new[] { parent.Columns[0], parent.Columns[1] });
+			composite.ChildColumns.AddRange(new[] { child.Columns[0], child.Columns[1] });
+			DBRelationCollection relations = new DBRelationCollection();
+			relations.Add(single);
+			Assert.False(relations.ContainsSimilar(composite));
+			relations.RemoveAt(0);
+			relations.Add(composite);
+			Assert.False(relations.ContainsSimilar(single));
+		}
+
+		[Fact]
+		public void AGridColumnDroppedBetweenTwoOthersLandsThere()
+		{
+			GridColumns columns = new GridColumns();
+			GridColumn a = new GridColumn(null), b = new GridColumn(null), c = new GridColumn(null), d = new GridColumn(null);
+			columns.Add(a); columns.Add(b); columns.Add(c); columns.Add(d);
+			columns.MoveTo(0, 2);
+			Assert.Equal(new[] { b, a, c, d }, columns.Cast<GridColumn>());
+			columns.MoveTo(0, 4);
+			Assert.Equal(new[] { a, c, d, b }, columns.Cast<GridColumn>());
+		}
+
+		[Fact]
+		public void AConnectionWhoseTablesCannotBeReadLeavesNoNodeBehind()
+		{
+			DataSourcePicker picker = new DataSourcePicker();
+			picker.Dals = new DALCollection();
+			DAL unreachable = new DALODBC("NoSuchDsn", ODBCDsnTypeEnum.User, "", "", false);
+			Assert.Throws<TargetInvocationException>(() => Call(picker, "AddDataSourceToTree", unreachable));
+			Assert.Empty(((Cymeto.Windows.Controls.ControlTreeView)typeof(DataSourcePicker).GetField("dataSourceTree", Any).GetValue(picker)).Nodes.Cast<object>());
+			Assert.Equal(0, picker.Dals.Count);
+		}
 	}
 }

@@ -1,5 +1,7 @@
+using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
+using System.Reflection;
 using Cymeto.KnowledgeBlocks;
 using Xunit;
 
@@ -23,6 +25,20 @@ namespace Cymeto.Tests
 			panel.Print();
 			Assert.True(File.Exists(file));
 			File.Delete(file);
+		}
+
+		/// <summary>A drawing that starts right of and below the origin still gets its last page.</summary>
+		[Fact]
+		public void PrintCoversADrawingAwayFromTheOrigin()
+		{
+			LibraryDesignerPanel designer = new LibraryDesignerPanel();
+			typeof(CymetoPanel).GetField("_cymetoControlsRealBounds", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(designer, new RectangleF(3000, 3000, 1000, 10));
+			PrintPanel panel = designer.PrintPanel;
+			int pages = 0;
+			panel.PrintDocument.PrintPage += (s, e) => pages++;
+			panel.PrintDocument.PrintController = new PreviewPrintController();
+			panel.PrintDocument.Print();
+			Assert.Equal(2, pages);
 		}
 	}
 }
