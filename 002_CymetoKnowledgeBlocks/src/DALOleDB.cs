@@ -273,10 +273,10 @@ namespace Cymeto.KnowledgeBlocks
 
                 foreach (DataRowView drvSchema in dvSchema)
                 {
-                    bool index, pk, isIndexed;
+                    bool isPrimaryKey, isUnique, isIndexed;
 
-                    index = false;
-                    pk = false;
+                    isPrimaryKey = false;
+                    isUnique = false;
                     isIndexed = false;
 
                     DataRow[] drChildIndexes = drvSchema.Row.GetChildRows("IDX");
@@ -284,8 +284,8 @@ namespace Cymeto.KnowledgeBlocks
                     {
                         for (int i = 0; i < drChildIndexes.Length; i++)
                         {
-                            if (Convert.ToBoolean(drChildIndexes[i].ItemArray[6])) { index = true; }
-                            if (Convert.ToBoolean(drChildIndexes[i].ItemArray[7])) { pk = true; }
+                            if (Convert.ToBoolean(drChildIndexes[i].ItemArray[6])) { isPrimaryKey = true; }
+                            if (Convert.ToBoolean(drChildIndexes[i].ItemArray[7])) { isUnique = true; }
                         }
                         isIndexed = true;
                     }
@@ -304,7 +304,7 @@ namespace Cymeto.KnowledgeBlocks
 
                     DBColumn c = new DBColumn(drvSchema["COLUMN_NAME"].ToString(), drvSchema["COLUMN_NAME"].ToString(), ordinalPosition,
                         Convert.ToInt16(drvSchema["DATA_TYPE"]), ((OleDbType)drvSchema["DATA_TYPE"]).ToString(), (bool)drvSchema["IS_NULLABLE"],
-                        characterMaximumLength, numericPrecision, numericScale, dateTimePrecision, pk, index, isIndexed,
+                        characterMaximumLength, numericPrecision, numericScale, dateTimePrecision, isUnique, isPrimaryKey, isIndexed,
                         MapToValueType((OleDbType)drvSchema["DATA_TYPE"]));
 
                     if (!updateMode)
