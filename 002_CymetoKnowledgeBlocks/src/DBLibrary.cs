@@ -26,7 +26,7 @@ namespace Cymeto.KnowledgeBlocks
 		}
 
 		[OnDeserialized()] 
-		private void RunThisMethod(StreamingContext context)
+		private void ResubscribeAfterDeserializing(StreamingContext context)
 		{
 			for(int i=0;i<_tables.Count;i++)
 			{

@@ -109,7 +109,7 @@ namespace Cymeto.KnowledgeBlocks
         }
 
         [System.Runtime.Serialization.OnDeserialized]
-        private void RunThisMethod(System.Runtime.Serialization.StreamingContext context)
+        private void ResubscribeAfterDeserializing(System.Runtime.Serialization.StreamingContext context)
         {
             for (int i = 0; i < this.Columns.Count; i++)
             {
