@@ -176,12 +176,7 @@ namespace Cymeto.KnowledgeBlocks
 			} catch (Exception ex) {
 				this.IsPathValid = false;
 			} finally {
-				if (pens != null) {
-					for (int i = 0; i < pens.Count; i++) {
-						pens[i].Dispose();
-					}
-					pens.Clear();
-				}
+				if (pens != null) pens.Clear();
 				if (p != null) p.Dispose();
 			}
 		}

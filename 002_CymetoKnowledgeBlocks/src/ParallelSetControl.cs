@@ -334,10 +334,6 @@ namespace Cymeto.KnowledgeBlocks
                         g.DrawCurve(lanes[j - 1], fourPoints, _curveTension);
                     }
                 }
-                for (int j = 0; j < lanes.Count; j++)
-                {
-                    lanes[j].Dispose();
-                }
                 lanes.Clear();
             }
             catch (Exception)
