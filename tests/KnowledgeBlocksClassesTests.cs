@@ -178,6 +178,31 @@ namespace Cymeto.Tests
 		}
 
 		[Fact]
+		public void ATextTypedInTheFilterPickerReachesEverySelectedFilter()
+		{
+			using (MainForm form = new MainForm())
+			{
+				KnowledgeBlocksDocument doc = ProgramStartTests.Document(form);
+				Diagram(doc);
+				Func<object, string, object> field = (o, name) => o.GetType().GetField(name, Any).GetValue(o);
+				Form menu = new Cymeto.KnowledgeBlocks.ContextMenu(doc.KnowledgePanel);
+				form.Show();
+				menu.Show();
+				CymetoControlCollection filters = new CymetoControlCollection();
+				filters.AddRange(doc.KnowledgeControls.Cast<CymetoControl>().Where(c => c.GetType().Name == "FilterControl").ToArray());
+				doc.KnowledgePanel.SetSelectedBlocks(filters);
+
+				foreach (object owner in new[] { field(form, "knowledgeBlockPropertiesControl1"), menu })
+				{
+					string text = "Typed in " + owner.GetType().Name;
+					((TextBox)field(field(owner, "_3_FilterPicker"), "tbText")).Text = text;
+					Assert.All(filters.Cast<object>(), f => Assert.Equal(text, ((DBFilter)Get(f, "Filter")).TextWithTags));
+				}
+				menu.Dispose();
+			}
+		}
+
+		[Fact]
 		public void CopiedBlocksArePastedWithTheirSettings()
 		{
 			using (MainForm form = new MainForm())

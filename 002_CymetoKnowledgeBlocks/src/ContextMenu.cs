@@ -1033,73 +1033,61 @@ namespace Cymeto.KnowledgeBlocks
                         if (_3_FilterPicker.CompareTypeSet)
                         {
                             filter.CompareType = _3_FilterPicker.SelectedFilter.CompareType;
-                            _3_FilterPicker.CompareTypeSet = false;
                         }
 
                         if (_3_FilterPicker.CalculatedDateSet)
                         {
                             filter.CalculatedDate = _3_FilterPicker.SelectedFilter.CalculatedDate;
-                            _3_FilterPicker.CalculatedDateSet = false;
                         }
 
                         if (_3_FilterPicker.OperationSet)
                         {
                             filter.OP = _3_FilterPicker.SelectedFilter.OP;
-                            _3_FilterPicker.OperationSet = false;
                         }
 
                         if (_3_FilterPicker.CompareValueSet)
                         {
                             filter.CompareValue = _3_FilterPicker.SelectedFilter.CompareValue;
-                            _3_FilterPicker.CompareValueSet = false;
                         }
 
                         if (_3_FilterPicker.TextSet)
                         {
                             filter.TextWithTags = _3_FilterPicker.SelectedFilter.TextWithTags;
-                            _3_FilterPicker.TextSet = false;
                         }
 
                         if (_3_FilterPicker.Column2Set)
                         {
                             filter.Column2 = _3_FilterPicker.SelectedFilter.Column2;
-                            _3_FilterPicker.Column2Set = false;
                         }
 
                         if (_3_FilterPicker.VariableTypeSet)
                         {
                             filter.VariableType = _3_FilterPicker.SelectedFilter.VariableType;
-                            _3_FilterPicker.VariableTypeSet = false;
                         }
 
                         if (_3_FilterPicker.PlusMinusDaySet)
                         {
                             filter.PlusMinusDay = _3_FilterPicker.SelectedFilter.PlusMinusDay;
-                            _3_FilterPicker.PlusMinusDaySet = false;
                         }
 
                         if (_3_FilterPicker.PlusMinusWeekSet)
                         {
                             filter.PlusMinusWeek = _3_FilterPicker.SelectedFilter.PlusMinusWeek;
-                            _3_FilterPicker.PlusMinusWeekSet = false;
                         }
 
                         if (_3_FilterPicker.PlusMinusMonthSet)
                         {
                             filter.PlusMinusMonth = _3_FilterPicker.SelectedFilter.PlusMinusMonth;
-                            _3_FilterPicker.PlusMinusMonthSet = false;
                         }
 
                         if (_3_FilterPicker.PlusMinusQuarterSet)
                         {
                             filter.PlusMinusQuarter = _3_FilterPicker.SelectedFilter.PlusMinusQuarter;
-                            _3_FilterPicker.PlusMinusQuarterSet = false;
                         }
 
                         if (_3_FilterPicker.PlusMinusYearSet)
                         {
                             filter.PlusMinusYear = _3_FilterPicker.SelectedFilter.PlusMinusYear;
-                            _3_FilterPicker.PlusMinusYearSet = false;
                         }
 
                         if (filter.CompareType == FilterCompareTypeEnum.Value && filter.CalculatedDate)
@@ -1110,6 +1098,18 @@ namespace Cymeto.KnowledgeBlocks
                         filterControl.Filter = filter;
                     }
                 }
+                _3_FilterPicker.CompareTypeSet = false;
+                _3_FilterPicker.CalculatedDateSet = false;
+                _3_FilterPicker.OperationSet = false;
+                _3_FilterPicker.CompareValueSet = false;
+                _3_FilterPicker.TextSet = false;
+                _3_FilterPicker.Column2Set = false;
+                _3_FilterPicker.VariableTypeSet = false;
+                _3_FilterPicker.PlusMinusDaySet = false;
+                _3_FilterPicker.PlusMinusWeekSet = false;
+                _3_FilterPicker.PlusMinusMonthSet = false;
+                _3_FilterPicker.PlusMinusQuarterSet = false;
+                _3_FilterPicker.PlusMinusYearSet = false;
             }
         }
 
