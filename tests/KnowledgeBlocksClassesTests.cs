@@ -241,7 +241,8 @@ namespace Cymeto.Tests
 				KnowledgeBlocksDocument doc = ProgramStartTests.Document(form);
 				KnowledgeControl summary = Diagram(doc);
 				DBColumn amount = doc.Library.Tables[1].Columns[1];
-				Rows(summary).Add(new DBAggregateSummaryItem { Column = amount, AggregateFunction = AggregationTypeEnum.Sum });
+				Rows(summary).Add(new DBAggregateSummaryItem { Column = amount, AggregateFunction = AggregationTypeEnum.Sum, Result = DBNull.Value });
+				summary.Font = new Font(FontFamily.GenericSansSerif, 12, FontStyle.Bold);
 				where = Where(summary);
 				doc.SaveKnowledgeControlDocument(file);
 			}
@@ -251,9 +252,26 @@ namespace Cymeto.Tests
 				KnowledgeControl summary = doc.KnowledgeControls.Cast<KnowledgeControl>().Single(c => c.GetType().Name == "AggregateSummaryControl");
 				Assert.Equal(where, Where(summary));
 				Assert.Equal("Sum_Orders_Amount", Rows(summary)[0].AggregateTag);
+				Assert.Equal(FontStyle.Bold, summary.Font.Style);
 				// A row added to the reopened block still marks the document changed.
 				Rows(summary).Add(new DBAggregateSummaryItem { Column = doc.Library.Tables[1].Columns[1], AggregateFunction = AggregationTypeEnum.Count });
 				Assert.False(doc.ChangesSaved);
+			}
+			File.Delete(file);
+		}
+
+		[Fact]
+		public void ADocumentHoldingAnObjectThatNoDocumentHoldsIsNotOpened()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "foreign-object-test.kbd");
+			using (MainForm form = new MainForm())
+			{
+				KnowledgeBlocksDocument doc = ProgramStartTests.Document(form);
+				KnowledgeControl summary = Diagram(doc);
+				Rows(summary).Add(new DBAggregateSummaryItem { Column = doc.Library.Tables[1].Columns[1], Result = new Version(1, 2) });
+				doc.SaveKnowledgeControlDocument(file);
+
+				Assert.Throws<System.Runtime.Serialization.SerializationException>(() => doc.OpenKnowledgeControlDocument(file));
 			}
 			File.Delete(file);
 		}

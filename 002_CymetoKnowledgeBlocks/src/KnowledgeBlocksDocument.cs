@@ -19,6 +19,37 @@ namespace Cymeto.KnowledgeBlocks
             public DBLibrary library;
             public DALCollection dals;
         }
+
+        /// <summary>
+        /// Lets a document name only this program's own types and the framework types that a saved
+        /// document holds, so that opening a file cannot make the formatter build any other object.
+        /// </summary>
+        private class DocumentBinder : SerializationBinder
+        {
+            private static readonly Type[] _frameworkTypes = new Type[] {
+                typeof(System.Collections.ArrayList), typeof(Guid), typeof(DateTimeOffset),
+                Type.GetType("System.UnitySerializationHolder"), Type.GetType("System.DelegateSerializationHolder"),
+                Type.GetType("System.DelegateSerializationHolder+DelegateEntry"), Type.GetType("System.Reflection.MemberInfoSerializationHolder"),
+                typeof(System.Drawing.Color), typeof(System.Drawing.Point), typeof(System.Drawing.PointF), typeof(System.Drawing.RectangleF),
+                typeof(System.Drawing.Font), typeof(System.Drawing.FontStyle), typeof(System.Drawing.GraphicsUnit),
+                typeof(System.Drawing.StringAlignment), typeof(System.Drawing.StringFormatFlags), typeof(System.Drawing.StringTrimming),
+                typeof(Margins), typeof(PaperKind), typeof(PaperSize), typeof(PaperSource), typeof(PaperSourceKind),
+                typeof(CheckState), typeof(Padding) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = typeof(DocumentBinder).Assembly.GetType(typeName);
+                if (type == null)
+                {
+                    type = Array.Find(_frameworkTypes, t => t != null && t.FullName == typeName);
+                }
+                if (type == null)
+                {
+                    throw new SerializationException("A document cannot hold " + typeName + ".");
+                }
+                return type;
+            }
+        }
         
         private string _version;
         
@@ -352,6 +383,7 @@ namespace Cymeto.KnowledgeBlocks
         {
             SaveStruct saveStruct = new SaveStruct();
             IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            formatter.Binder = new DocumentBinder();
             Stream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read,
                         FileShare.Read);
             try
