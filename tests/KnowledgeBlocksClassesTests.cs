@@ -318,5 +318,14 @@ namespace Cymeto.Tests
 			Assert.Empty(((Cymeto.Windows.Controls.ControlTreeView)typeof(DataSourcePicker).GetField("dataSourceTree", Any).GetValue(picker)).Nodes.Cast<object>());
 			Assert.Equal(0, picker.Dals.Count);
 		}
+
+		[Fact]
+		public void AFileDsnConnectionIsMadeFromThatFile()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "Shop.dsn");
+			DALODBC dal = new DALODBC(file, ODBCDsnTypeEnum.File, "", "", false);
+			Call(dal, "InitConnection");
+			Assert.Equal(("FILEDSN=" + file).ToUpperInvariant(), dal.ConnectionString.ToUpperInvariant());
+		}
 	}
 }

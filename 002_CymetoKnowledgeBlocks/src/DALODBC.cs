@@ -54,7 +54,10 @@ namespace Cymeto.KnowledgeBlocks
                     _conn.Dispose();
                 _conn = new OdbcConnection();
                 OdbcConnectionStringBuilder builder = new OdbcConnectionStringBuilder();
-                builder.Dsn = _dataSource;
+                if (_dsnType == ODBCDsnTypeEnum.File)
+                    builder["FILEDSN"] = _dataSource;
+                else
+                    builder.Dsn = _dataSource;
                 _conn.ConnectionString = builder.ConnectionString;
                 _connectionValid = true;
             }

@@ -534,6 +534,7 @@ namespace Cymeto.KnowledgeBlocks
         private void bOK_Click(object sender, EventArgs e)
         {
             string previousDataSource = null;
+            ODBCDsnTypeEnum previousDsnType = ODBCDsnTypeEnum.User;
             try
             {
                 Cursor.Current = Cursors.WaitCursor;
@@ -548,14 +549,16 @@ namespace Cymeto.KnowledgeBlocks
                 else
                 {
                     // A new connection takes the current choice. An existing one keeps the same
-                    // object, but its source is replaced and its credentials are reset to blanks
+                    // object, but its source and DSN type are replaced and its credentials are reset to blanks
                     // to match what the dialog offers.
                     if (_dal == null)
                         _dal = new DALODBC(DataSource, DsnType, UserID, Password, SavePassword);
                     else
                     {
                         previousDataSource = _dal.DataSource;
+                        previousDsnType = _dal.DsnType;
                         _dal.DataSource = DataSource;
+                        _dal.DsnType = DsnType;
                         _dal.Password = "";
                         _dal.SavePassword = false;
                         _dal.UserID = "";
@@ -572,7 +575,10 @@ namespace Cymeto.KnowledgeBlocks
                 Cursor.Current = Cursors.Default;
                 MessageBox.Show(ex.Message, "Error!");
                 if (previousDataSource != null)
+                {
                     _dal.DataSource = previousDataSource;
+                    _dal.DsnType = previousDsnType;
+                }
                 this.DialogResult = DialogResult.Abort;
             }
         }
