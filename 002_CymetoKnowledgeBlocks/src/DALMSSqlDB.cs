@@ -429,8 +429,9 @@ namespace Cymeto.KnowledgeBlocks
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                MessageBox.Show(e.Message, "Error!", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

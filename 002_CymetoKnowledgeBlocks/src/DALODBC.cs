@@ -309,7 +309,7 @@ namespace Cymeto.KnowledgeBlocks
             }
             catch (Exception x)
             {
-                System.Diagnostics.Debug.WriteLine("ODBC AddUpdateColumns: " + x.Message);
+                MessageBox.Show(x.Message, "Error!", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
