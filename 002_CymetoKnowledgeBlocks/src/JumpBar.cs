@@ -195,6 +195,7 @@ namespace Cymeto.KnowledgeBlocks
             {
                 if (!_animTimer.Enabled)
                     _animBar = JumpBarOrientation.none;
+                _movingSlider = false;
             }
         }
 
